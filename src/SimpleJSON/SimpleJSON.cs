@@ -1,0 +1,27 @@
+/*
+ * Declares tags for SimpleJSON binary node kinds, numbered from one, and a three-kind token enum.
+ */
+using System;
+using UnityEngine;
+
+namespace SimpleJSON
+{
+    public enum JSONBinaryTag
+    {
+        Array = 1,
+        Class = 2,
+        Value = 3,
+        IntValue = 4,
+        DoubleValue = 5,
+        BoolValue = 6,
+        FloatValue = 7,
+
+    }
+}
+
+public enum TokenType
+{
+    Comma,
+    Quote,
+    Value
+}
