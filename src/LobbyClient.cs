@@ -51,7 +51,7 @@ public class LobbyClient : MonoBehaviour
             return;
         }
 
-        gameObject.name = "_PELNODEXLobby";
+        gameObject.name = "_CSPLobby";
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         GameObject go = GameObject.Find("AndroidManager");

@@ -151,19 +151,19 @@ public class LobbyHost_DradaVex : MonoBehaviour {
 
     /// <summary>
     /// Runs before Start. A second copy arriving with a later scene load finds the existing
-    /// "_PELNODEXLobby" object and calls Destroy on itself, so one host survives across scenes.
+    /// "_CSPLobby" object and calls Destroy on itself, so one host survives across scenes.
     /// </summary>
     void Awake()
     {
         Debug.Log("TOGIC");
-        GameObject _LobbyTest = GameObject.Find("_PELNODEXLobby");
+        GameObject _LobbyTest = GameObject.Find("_CSPLobby");
 
         if (_LobbyTest != null)
         {
             Destroy(this.gameObject);
         }
 
-        this.gameObject.name = "_PELNODEXLobby";
+        this.gameObject.name = "_CSPLobby";
 
         // Keeps the shared screen from dimming during play.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;

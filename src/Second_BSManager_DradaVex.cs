@@ -59,7 +59,7 @@ public class Second_BSManager_DradaVex : MonoBehaviour
 
     void Awake()
     {
-        csplobby = GameObject.Find("_PELNODEXLobby").GetComponent<LobbyHost_DradaVex>();
+        csplobby = GameObject.Find("_CSPLobby").GetComponent<LobbyHost_DradaVex>();
 
         Screen.orientation = ScreenOrientation.Landscape;
     }

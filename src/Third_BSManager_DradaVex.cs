@@ -453,8 +453,8 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				Transform target1 = playerCardInstance.GetComponentInChildren<Transform>();
 				foreach(Transform clone in target1) {
 					clone.GetComponent<Image>().enabled = false;
-					int index1 = Random.Range(0,2);
-					switch(index1) {
+					int categoryIndex = Random.Range(0,2);
+					switch(categoryIndex) {
 					case 0:
 						clone.GetComponent<Image>().sprite = CategoryA[Random.Range(0,19)];
 						playerCardInstance.name = "Left";
@@ -557,8 +557,8 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				Transform target1 = playerCardInstance.GetComponentInChildren<Transform>();
 				foreach(Transform clone in target1) {
 					clone.GetComponent<Image>().enabled = false;
-					int index2 = Random.Range(0,2);
-					switch(index2) {
+					int categoryIndex = Random.Range(0,2);
+					switch(categoryIndex) {
 					case 0:
 						clone.GetComponent<Image>().sprite = CategoryA[Random.Range(0,19)];
 						playerCardInstance.name = "Left";
@@ -661,8 +661,8 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				Transform target1 = playerCardInstance.GetComponentInChildren<Transform>();
 				foreach(Transform clone in target1) {
 					clone.GetComponent<Image>().enabled = false;
-					int index3 = Random.Range(0,2);
-					switch(index3) {
+					int categoryIndex = Random.Range(0,2);
+					switch(categoryIndex) {
 					case 0:
 						clone.GetComponent<Image>().sprite = CategoryA[Random.Range(0,19)];
 						playerCardInstance.name = "Left";
