@@ -192,7 +192,7 @@ namespace UnityEngine
 						if (ps.Length == 0 && value == null)
 							World.Call(c, m, null);
 						else if (ps.Length == 1 && value != null)
-							World.Call(c, m, new[] { Convert.ChangeType(value, ps[0].ParameterType) });
+							World.Call(c, m, new[] { ps[0].ParameterType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, ps[0].ParameterType) });
 						else continue;
 						goto next;
 					}

@@ -317,7 +317,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					bool saved = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField));
+					bool saved = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute))) || f.IsDefined(typeof(SerializeField));
 					if (!saved || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					f.SetValue(to, CopyValue(f.GetValue(from), map));
 				}

@@ -1,0 +1,175 @@
+/*
+ * The big screen's minigames, pause, result and the way back, played by two phones the test
+ * drives through the room library. Each test reads the screen as a player would to find the right
+ * swipe.
+ */
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Play;
+
+public class MinigameTests
+{
+	/// <summary>The sums game's right swipe (0 left, 1 right) worked out from the sum, the answer
+	/// shown and the side that carries the "O".</summary>
+	static int RightSwipe(First_BSManager_DradaVex m)
+	{
+		int q1 = int.Parse(m.questionText[0].text), q2 = int.Parse(m.questionText[2].text);
+		int sum = m.questionText[1].text == "+" ? q1 + q2 : m.questionText[1].text == "-" ? q1 - q2 : m.questionText[1].text == "×" ? q1 * q2 : q1 / q2;
+		int okSide = m.AnswerPanelLeft.Find("Image").GetComponent<Image>().sprite == m.AnswerSprite[0] ? 0 : 1;
+		return int.Parse(m.answerText.text) == sum ? okSide : 1 - okSide;
+	}
+
+	static void UntilAnswerShown(First_BSManager_DradaVex m)
+	{
+		Until(() => m.answer.localPosition.y > 800, 15, "the answer panel to rise");
+		Until(() => m.answer.localPosition.y == 0, 15, "the answer panel");
+	}
+
+	/// <summary>The top card of a player's stack in the card sort: the oldest card not sorted away.</summary>
+	static GameObject TopCard(int player)
+	{
+		Transform stack = Find("CardPlayer" + player).transform;
+		return stack.Cast<Transform>().Last(t => Math.Abs(t.localPosition.x) < 1).gameObject;
+	}
+
+	static string Sort(GameObject card, bool right) => "ThirdSwipe," + ((card.name == "Left") == right ? 1 : 2);
+
+	[Fact]
+	public void SumsScoreTheRightAnswerAndDropTheTrayOnAWrongOne()
+	{
+		TestPhone[] phones = HostGame("First_BS", 1);
+		var m = Get<First_BSManager_DradaVex>("BS");
+		UntilAnswerShown(m);
+		int right = RightSwipe(m);
+		phones[0].Send("FirstSwipe," + (right + 1));
+		phones[1].Send("FirstSwipe," + (2 - right));
+		Until(() => m.playerScoreText[0].text == "5" && m.penaltyObj[1].activeSelf, 5, "the score and the tray");
+		Assert.Equal(0, m.playerScore[1]);
+	}
+
+	[Fact]
+	public void SumsRankTheRightAnswersAndIgnoreRepeatsAndPlayersUnderPenalty()
+	{
+		HostGame("First_BS", 1);
+		var m = Get<First_BSManager_DradaVex>("BS");
+		UntilAnswerShown(m);
+		int right = RightSwipe(m);
+		foreach (int player in new[] { 2, 0, 3, 1, 2 }) m.ChkTime(player, right);
+		For(0.5f);
+		Assert.Equal(new[] { 3, 1, 5, 2 }, m.playerScore);
+		Assert.True(m.rankObj[0].activeSelf && m.rankObj[3].activeSelf);
+
+		UntilAnswerShown(m);
+		right = RightSwipe(m);
+		m.ChkTime(0, 1 - right);
+		m.ChkTime(0, right);
+		m.ChkTime(1, right);
+		For(0.5f);
+		Assert.True(m.penaltyObj[0].activeSelf);
+		Assert.Equal(new[] { 3, 6, 5, 2 }, m.playerScore);
+	}
+
+	[Fact]
+	public void QuizCardsComeFromTheServerAndTheSwipeUnderTheRightCardScores()
+	{
+		TestPhone[] phones = HostGame("Second_BS", 3);
+		var m = Get<Second_BSManager_DradaVex>("BS");
+		Until(() => m.swipeObject[0].transform.localScale.x > 0.9f, 40, "the direction signs");
+		int card = Array.FindIndex(m.cardObj, c => c.name == "T");
+		Assert.Contains(m.questionText[1].text, Questions.Easy.Select(q => q.ques));
+		Assert.Equal(Questions.Easy.First(q => q.ques == m.questionText[1].text).answ_1.Replace("/", "\n"), m.cardText[card].text);
+		int dir = Array.IndexOf(m.swipeRender, m.swipeObject[card].sprite);
+		phones[0].Send("SecondSwipe," + dir);
+		phones[1].Send("SecondSwipe," + (dir + 1) % 4);
+		Until(() => m.playerScore[0] == 5 && m.penaltyObj[1].activeSelf, 5, "the score and the tray");
+	}
+
+	[Fact]
+	public void CardSortScoresARightSortAndDropsTheTrayOnAWrongOne()
+	{
+		TestPhone[] phones = HostGame("Third_BS", 4);
+		var m = Get<Third_BSManager_DradaVex>("BS");
+		Until(() => m.bMake, 10, "the cards");
+		For(1);
+		phones[0].Send(Sort(TopCard(0), true));
+		phones[1].Send(Sort(TopCard(1), false));
+		Until(() => m.playerScoreText[0].text == "1" && m.penaltyObj[1].activeSelf, 5, "the sorts");
+		Assert.Equal(10, Find("CardPlayer0").transform.childCount - 1);
+		Assert.Equal(0, m.playerScore[1]);
+	}
+
+	[Fact]
+	public void CardSortGivesAHeartBackForEveryThirdRightSortInARow()
+	{
+		TestPhone[] phones = HostGame("Third_BS", 4);
+		var m = Get<Third_BSManager_DradaVex>("BS");
+		Until(() => m.bMake, 10, "the cards");
+		Hit(0);
+		for (int i = 1; i <= 3; i++)
+		{
+			For(1);
+			phones[0].Send(Sort(TopCard(0), true));
+			Until(() => m.playerScore[0] == i, 5, "sort " + i);
+		}
+		Assert.True(Heart(0).IsName("Plus3"));
+	}
+
+	[Fact]
+	public void TheCardSortTimerCuesAtThirtyAndTenSecondsAndEndsAtZero()
+	{
+		HostGame("Third_BS", 4);
+		var m = Get<Third_BSManager_DradaVex>("BS");
+		Until(() => Find("TimeText") != null && TextOf("TimeText") == "31.0", 40, "31 seconds left");
+		Assert.NotEqual(m.UISpriteChange[0], m.SpearObj[0].GetComponent<Image>().sprite);
+		For(1.2f);
+		Assert.Equal(m.UISpriteChange[0], m.SpearObj[0].GetComponent<Image>().sprite);
+		Assert.False(m.TenSecondObj[0].activeSelf);
+		Until(() => TextOf("TimeText") == "9.0", 30, "9 seconds left");
+		Assert.True(m.TenSecondObj[0].activeSelf);
+		Until(() => TextOf("TimeText") == "0.0", 15, "the end");
+		Assert.False(m.bMake || m.enabled);
+	}
+
+	[Fact]
+	public void CountBlocksScoresTheDirectionOfTheTrueCount()
+	{
+		TestPhone[] phones = HostGame("Fourth_BS", 2);
+		var m = Get<Fourth_BSManager_DradaVex>("BS");
+		Until(() => m.swipeObject[3].gameObject.activeSelf, 40, "the four numbers");
+		int boxes = Enumerable.Range(1, 4).Sum(i => Find("line" + i).transform.Cast<Transform>().Count(t => int.TryParse(t.name, out _)));
+		int choice = Array.FindIndex(m.swipeText, t => t.text == boxes.ToString());
+		int dir = Array.IndexOf(m.swipeRender, m.swipeObject[choice].sprite);
+		phones[0].Send("FourthSwipe," + dir);
+		phones[1].Send("FourthSwipe," + (dir + 1) % 4);
+		Until(() => m.playerScore[0] == 5 && m.penaltyObj[1].activeSelf, 5, "the score and the tray");
+	}
+
+	[Fact]
+	public void CatsAndFishScoreTheDirectionOfTheCatThatCaughtMost()
+	{
+		TestPhone[] phones = HostGame("Fifth_BS", 0);
+		var m = Get<Fifth_BSManager_DradaVex>("BS");
+		Until(() => m.swipeObject[3].gameObject.activeSelf, 40, "the cats' directions");
+		int[] caught = m.arrayRound[m.randomSetting].variable;
+		int dir = Array.IndexOf(m.swipeRender, m.swipeObject[Array.IndexOf(caught, caught.Max())].sprite);
+		phones[0].Send("FifthSwipe," + dir);
+		phones[1].Send("FifthSwipe," + (dir + 1) % 4);
+		Until(() => m.playerScore[0] == 5 && m.penaltyObj[1].activeSelf, 5, "the score and the tray");
+		Until(() => m.gameRoundText[0].text != "", 5, "the catches");
+		Assert.Equal(caught.Select(c => c.ToString()), m.gameRoundText.Select(t => t.text));
+	}
+
+	/// <summary>A penalty tray lands on the seat's character; there is no physics, so the test
+	/// delivers the collision.</summary>
+	internal static void Hit(int seat)
+	{
+		Find("Character" + seat).SendMessage("OnCollisionEnter2D", new Collision2D(TrayOf(seat)));
+		For(1.1f);
+	}
+
+	static GameObject TrayOf(int seat) => Find("PlayerManager").transform.Find("Tray" + seat).gameObject;
+	internal static AnimatorStateInfo Heart(int seat) => Find("Character" + seat).transform.Find("Heart").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+}
