@@ -208,4 +208,14 @@ public class BigScreenTests
 		Until(() => Find("RoomNumber") != null && TextOf("RoomNumber") == UXConnectController.GetRoomNumberString(), 5, "the room number");
 		ToGameSelect(phones);
 	}
+	[Fact]
+	public void WithoutASkipTheGameStartsAfterThirtySeconds()
+	{
+		TestPhone[] phones = HostGame("Third_BS", 4, false);
+		For(29);
+		Assert.DoesNotContain("SkipSuccess", phones[0].fromHost);
+		Until(() => phones[0].fromHost.Contains("SkipSuccess"), 3, "SkipSuccess");
+		Assert.Equal("0", TextOf("TapTime"));
+		Until(() => Get<Third_BSManager_DradaVex>("BS").bMake, 10, "the cards");
+	}
 }

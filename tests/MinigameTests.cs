@@ -97,7 +97,8 @@ public class MinigameTests
 		phones[0].Send(Sort(TopCard(0), true));
 		phones[1].Send(Sort(TopCard(1), false));
 		Until(() => m.playerScoreText[0].text == "1" && m.penaltyObj[1].activeSelf, 5, "the sorts");
-		Assert.Equal(10, Find("CardPlayer0").transform.childCount - 1);
+		For(1);
+		Assert.Equal(10, Find("CardPlayer0").transform.childCount);
 		Assert.Equal(0, m.playerScore[1]);
 	}
 
@@ -172,4 +173,139 @@ public class MinigameTests
 
 	static GameObject TrayOf(int seat) => Find("PlayerManager").transform.Find("Tray" + seat).gameObject;
 	internal static AnimatorStateInfo Heart(int seat) => Find("Character" + seat).transform.Find("Heart").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+	[Fact]
+	public void ATrayCostsAHeartDownToStoneAndThreeWinsInARowGiveHeartsBack()
+	{
+		HostGame("First_BS", 1, false);
+		var character = Get<CommonCharacter_DradaVex>("Character0");
+		Hit(0);
+		Assert.True(Heart(0).IsName("Heart3"));
+		Hit(0);
+		Assert.True(Heart(0).IsName("Heart2"));
+		Hit(0);
+		Assert.True(Heart(0).IsName("Heart1"));
+		Assert.True(character.anim.GetCurrentAnimatorStateInfo(0).IsName("PinkSmoke"));
+		character.WinTime();
+		character.WinTime();
+		Assert.True(Heart(0).IsName("Heart1"));
+		character.WinTime();
+		Assert.True(Heart(0).IsName("Plus2"));
+	}
+
+	[Fact]
+	public void AStoneBreaksBackToOneHeartOnTheSecondRoundAfter()
+	{
+		HostGame("First_BS", 1, false);
+		var character = Get<CommonCharacter_DradaVex>("Character1");
+		for (int i = 0; i < 3; i++) Hit(1);
+		character.SetChkNum();
+		Assert.True(Heart(1).IsName("Heart1"));
+		character.SetChkNum();
+		Assert.True(Heart(1).IsName("Plus1"));
+		Assert.Equal(0, character.GetChkNum());
+	}
+
+	[Fact]
+	public void TheResultRanksTheScoresNamesTheWinnerAndTheMainUserReplaysOrSelects()
+	{
+		TestPhone[] phones = HostGame("Third_BS", 4);
+		var m = Get<Third_BSManager_DradaVex>("BS");
+		Until(() => m.bMake, 10, "the cards");
+		for (int i = 1; i <= 2; i++)
+		{
+			For(1);
+			phones[0].Send(Sort(TopCard(0), true));
+			Until(() => m.playerScore[0] == i, 5, "Ann's sort");
+		}
+		phones[1].Send(Sort(TopCard(1), true));
+		Until(() => m.playerScore[1] == 1, 5, "Ben's sort");
+		Until(() => phones[1].fromHost.Contains("Result"), 90, "the result");
+		Assert.True(phones[1].fromHost.IndexOf("ResultStart") < phones[1].fromHost.IndexOf("Result"));
+		var result = Get<CommonResult_DradaVex>("Result");
+		Assert.Equal(new[] { 2, 1, 0, 0 }, result.rankScore);
+		Assert.Equal("Ann", result.gameEndName[0].text);
+		Assert.False(result.gameEndObj[1].activeSelf);
+		Assert.Equal(new Vector3(0, -78, 0), result.winPlayerObj[0].transform.localPosition);
+		Assert.Equal(-650, result.winPlayerObj[1].transform.localPosition.x);
+
+		phones[0].Send("Retry");
+		Until(() => phones[1].fromHost.Count(msg => msg == "ThirdGameClient") == 2 && Find("Result") == null, 10, "the replay");
+		Assert.Equal("Third_BS", Application.loadedLevelName);
+		phones[0].Send("Select");
+		Until(() => Application.loadedLevelName == "GameSelect_BS", 10, "game select");
+	}
+
+	[Fact]
+	public void TiedTopScoresShowTwoWinnersWithTheirNames()
+	{
+		HostGame("Fourth_BS", 2, false);
+		var m = Get<Fourth_BSManager_DradaVex>("BS");
+		m.playerScore = new[] { 7, 7, 1, 0 };
+		m.setEnd.SetActive(true);
+		Until(() => Find("WinnerPlate1") != null, 15, "the winners");
+		var result = Get<CommonResult_DradaVex>("Result");
+		Assert.Equal(new[] { "Ann", "Ben" }, result.gameEndName.Select(t => t.text));
+		Assert.Equal(new Vector3(-115, -124, 0), result.winPlayerObj[0].transform.localPosition);
+		Assert.Equal(new Vector3(115, -133, 0), result.winPlayerObj[1].transform.localPosition);
+		Assert.Equal(-650, result.winPlayerObj[2].transform.localPosition.x);
+		Assert.Equal(-500, result.winPlayerObj[3].transform.localPosition.x);
+	}
+	/// <summary>Two rounds of a four-way game: four right answers in the order 2, 0, 3, 1 score 5, 3,
+	/// 2 and 1 and a repeat counts nothing; then a wrong answer drops the tray and the player's
+	/// right answer after it counts nothing.</summary>
+	static void RanksRightAnswers(Func<int> nextWindow, Action<int, int> chkTime, int[] scores)
+	{
+		int right = nextWindow();
+		foreach (int player in new[] { 2, 0, 3, 1, 2 }) chkTime(player, right);
+		For(0.5f);
+		Assert.Equal(new[] { 3, 1, 5, 2 }, scores);
+		right = nextWindow();
+		chkTime(0, (right + 1) % 4);
+		chkTime(0, right);
+		chkTime(1, right);
+		For(0.5f);
+		Assert.True(TrayOf(0).activeSelf);
+		Assert.Equal(new[] { 3, 6, 5, 2 }, scores);
+	}
+
+	[Fact]
+	public void QuizCardsRankRightAnswersAndIgnoreRepeatsAndPenalties()
+	{
+		HostGame("Second_BS", 3);
+		var m = Get<Second_BSManager_DradaVex>("BS");
+		RanksRightAnswers(() =>
+		{
+			Until(() => m.swipeObject[0].transform.localScale.x == 0, 30, "the signs to go");
+			Until(() => m.swipeObject[0].transform.localScale.x > 0.9f, 40, "the signs");
+			return Array.IndexOf(m.swipeRender, m.swipeObject[Array.FindIndex(m.cardObj, c => c.name == "T")].sprite);
+		}, m.ChkTime, m.playerScore);
+	}
+
+	[Fact]
+	public void CountBlocksRankRightAnswersAndIgnoreRepeatsAndPenalties()
+	{
+		HostGame("Fourth_BS", 2);
+		var m = Get<Fourth_BSManager_DradaVex>("BS");
+		RanksRightAnswers(() =>
+		{
+			Until(() => m.swipeManager[0].localPosition.x != -779, 30, "the numbers to go");
+			Until(() => m.swipeManager[0].localPosition.x == -779, 30, "the numbers");
+			int boxes = Enumerable.Range(1, 4).Sum(i => Find("line" + i).transform.Cast<Transform>().Count(t => int.TryParse(t.name, out _)));
+			return Array.IndexOf(m.swipeRender, m.swipeObject[Array.FindIndex(m.swipeText, t => t.text == boxes.ToString())].sprite);
+		}, m.ChkTime, m.playerScore);
+	}
+
+	[Fact]
+	public void CatsAndFishRankRightAnswersAndIgnoreRepeatsAndPenalties()
+	{
+		HostGame("Fifth_BS", 0);
+		var m = Get<Fifth_BSManager_DradaVex>("BS");
+		RanksRightAnswers(() =>
+		{
+			Until(() => !m.swipeObject[3].gameObject.activeSelf, 30, "the signs to go");
+			Until(() => m.swipeObject[3].gameObject.activeSelf, 40, "the signs");
+			int[] caught = m.arrayRound[m.randomSetting].variable;
+			return Array.IndexOf(m.swipeRender, m.swipeObject[Array.IndexOf(caught, caught.Max())].sprite);
+		}, m.ChkTime, m.playerScore);
+	}
 }
