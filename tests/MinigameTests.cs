@@ -140,8 +140,12 @@ public class MinigameTests
 		TestPhone[] phones = HostGame("Fourth_BS", 2);
 		var m = Get<Fourth_BSManager_DradaVex>("BS");
 		Until(() => m.swipeObject[3].gameObject.activeSelf, 40, "the four numbers");
-		int boxes = Enumerable.Range(1, 4).Sum(i => Find("line" + i).transform.Cast<Transform>().Count(t => int.TryParse(t.name, out _)));
-		int choice = Array.FindIndex(m.swipeText, t => t.text == boxes.ToString());
+		Transform[] boxes = Enumerable.Range(1, 4).SelectMany(i => Find("line" + i).transform.Cast<Transform>()).Where(t => int.TryParse(t.name, out _)).ToArray();
+		Transform[] shadows = boxes.SelectMany(b => b.Cast<Transform>()).ToArray();
+		Assert.NotEmpty(shadows);
+		Assert.All(shadows, s => Assert.Equal(s.parent.name + "shadow", s.name));
+		Assert.All(shadows, s => Assert.Equal(Vector3.one, s.localScale));
+		int choice = Array.FindIndex(m.swipeText, t => t.text == boxes.Length.ToString());
 		int dir = Array.IndexOf(m.swipeRender, m.swipeObject[choice].sprite);
 		phones[0].Send("FourthSwipe," + dir);
 		phones[1].Send("FourthSwipe," + (dir + 1) % 4);

@@ -181,23 +181,21 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value = null)
 		{
 			foreach (Component c in components.ToArray())
+				if (c is MonoBehaviour) Send(c, methodName, value);
+		}
+
+		static void Send(Component c, string methodName, object value)
+		{
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
 			{
-				if (!(c is MonoBehaviour)) continue;
-				for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (m.Name != methodName) continue;
-						ParameterInfo[] ps = m.GetParameters();
-						if (ps.Length == 0 && value == null)
-							World.Call(c, m, null);
-						else if (ps.Length == 1 && value != null)
-							World.Call(c, m, new[] { ps[0].ParameterType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, ps[0].ParameterType) });
-						else continue;
-						goto next;
-					}
+					ParameterInfo[] ps = m.GetParameters();
+					if (m.Name != methodName || ps.Length != (value == null ? 0 : 1)) continue;
+					object[] args = value == null ? null : new[] { ps[0].ParameterType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, ps[0].ParameterType) };
+					World.Call(c, m, args);
+					return;
 				}
-			next:;
 			}
 		}
 
