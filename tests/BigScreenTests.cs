@@ -218,4 +218,13 @@ public class BigScreenTests
 		Assert.Equal("0", TextOf("TapTime"));
 		Until(() => Get<Third_BSManager_DradaVex>("BS").bMake, 10, "the cards");
 	}
+	[Fact]
+	public void TheBigScreensClosingPopupEndsTheGameInTheRoomBeforeItQuits()
+	{
+		TestPhone[] phones = HostWithPhones(1);
+		Engine.Key(KeyCode.Escape);
+		Until(() => Find("GamesClosePopup") != null, 1, "the closing popup");
+		Until(() => Engine.QuitRequested, 12, "the quit");
+		Until(() => phones[0].gameEnded, 5, "the room to end its game");
+	}
 }

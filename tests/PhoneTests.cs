@@ -222,4 +222,14 @@ public class PhoneTests
 		For(0.1f);
 		Assert.True(Engine.QuitRequested);
 	}
+	[Fact]
+	public void ReturnFromTheHostQuitsAndLeavesTheRoom()
+	{
+		TestHost host = PhoneInRoom();
+		host.Send("Return");
+		Until(() => Engine.QuitRequested, 5, "the quit");
+		For(0.1f);
+		Assert.Null(Find("_CSPLobby"));
+		Assert.False(UXClientController.Instance.IsConnected());
+	}
 }
