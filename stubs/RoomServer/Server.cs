@@ -116,7 +116,7 @@ namespace RoomServer
 				string line;
 				while ((line = reader.ReadLine()) != null)
 				{
-					string[] f = Decode(line);
+					string[] f = Wire.Decode(line);
 					lock (gate)
 					{
 						Handle(m, f);
@@ -367,7 +367,7 @@ namespace RoomServer
 		{
 			try
 			{
-				to.writer.WriteLine(Encode(fields));
+				to.writer.WriteLine(Wire.Encode(fields));
 			}
 			catch (Exception e) when (e is IOException || e is ObjectDisposedException)
 			{
@@ -375,38 +375,5 @@ namespace RoomServer
 		}
 
 		static int Int(string s) => int.Parse(s, CultureInfo.InvariantCulture);
-
-		static string Encode(object[] fields)
-		{
-			string[] parts = new string[fields.Length];
-			for (int i = 0; i < fields.Length; i++)
-			{
-				string s = Convert.ToString(fields[i], CultureInfo.InvariantCulture) ?? string.Empty;
-				parts[i] = s.Replace("\\", "\\\\").Replace("|", "\\i").Replace("\n", "\\n").Replace("\r", "\\r");
-			}
-			return string.Join("|", parts);
-		}
-
-		static string[] Decode(string line)
-		{
-			string[] parts = line.Split('|');
-			for (int i = 0; i < parts.Length; i++)
-			{
-				StringBuilder b = new StringBuilder();
-				string s = parts[i];
-				for (int j = 0; j < s.Length; j++)
-				{
-					char c = s[j];
-					if (c == '\\' && j + 1 < s.Length)
-					{
-						c = s[++j];
-						c = c == 'n' ? '\n' : c == 'r' ? '\r' : c == 'i' ? '|' : c;
-					}
-					b.Append(c);
-				}
-				parts[i] = b.ToString();
-			}
-			return parts;
-		}
 	}
 }

@@ -128,7 +128,7 @@ namespace UXLib
 					if (inbox.Count == 0) return;
 					line = inbox.Dequeue();
 				}
-				Dispatch(Decode(line));
+				Dispatch(Wire.Decode(line));
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace UXLib
 			{
 				lock (current)
 				{
-					current.writer.WriteLine(Encode(fields));
+					current.writer.WriteLine(Wire.Encode(fields));
 				}
 			}
 			catch (IOException)
@@ -243,39 +243,6 @@ namespace UXLib
 			{
 				if (from == link) inbox.Enqueue(line);
 			}
-		}
-
-		static string Encode(object[] fields)
-		{
-			string[] parts = new string[fields.Length];
-			for (int i = 0; i < fields.Length; i++)
-			{
-				string s = Convert.ToString(fields[i], CultureInfo.InvariantCulture) ?? string.Empty;
-				parts[i] = s.Replace("\\", "\\\\").Replace("|", "\\i").Replace("\n", "\\n").Replace("\r", "\\r");
-			}
-			return string.Join("|", parts);
-		}
-
-		static string[] Decode(string line)
-		{
-			string[] parts = line.Split('|');
-			for (int i = 0; i < parts.Length; i++)
-			{
-				StringBuilder b = new StringBuilder();
-				string s = parts[i];
-				for (int j = 0; j < s.Length; j++)
-				{
-					char c = s[j];
-					if (c == '\\' && j + 1 < s.Length)
-					{
-						c = s[++j];
-						c = c == 'n' ? '\n' : c == 'r' ? '\r' : c == 'i' ? '|' : c;
-					}
-					b.Append(c);
-				}
-				parts[i] = b.ToString();
-			}
-			return parts;
 		}
 	}
 }
