@@ -150,9 +150,11 @@ namespace UnityEngine
 		{
 			Time.Advance(dt);
 			Input.BeginFrame();
-			foreach (MonoBehaviour mb in behaviours.ToArray())
+			// Scripts added during the frame start on the next one, so one list serves every pass.
+			MonoBehaviour[] scripts = behaviours.ToArray();
+			foreach (MonoBehaviour mb in scripts)
 				if (!mb.started && mb.awoken && Live(mb)) RunStart(mb);
-			foreach (MonoBehaviour mb in behaviours.ToArray())
+			foreach (MonoBehaviour mb in scripts)
 				if (mb.started && Live(mb)) Call(mb, "Update");
 			foreach (Coroutine c in routines.ToArray())
 			{
@@ -171,7 +173,7 @@ namespace UnityEngine
 					if (m != null) Call(inv.owner, m, null);
 				}
 			}
-			foreach (MonoBehaviour mb in behaviours.ToArray())
+			foreach (MonoBehaviour mb in scripts)
 				if (mb.started && Live(mb)) Call(mb, "OnGUI");
 			EndOfFrame();
 			Input.EndFrame();
