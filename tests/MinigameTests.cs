@@ -35,6 +35,25 @@ public class MinigameTests
 		return stack.Cast<Transform>().Last(t => Math.Abs(t.localPosition.x) < 1).gameObject;
 	}
 
+	/// <summary>The quiz's right swipe: the direction shown under the card of the right answer.</summary>
+	static int RightSwipe(Second_BSManager_DradaVex m) => Array.IndexOf(m.swipeRender, m.swipeObject[Array.FindIndex(m.cardObj, c => c.name == "T")].sprite);
+
+	static Transform[] Boxes() => Enumerable.Range(1, 4).SelectMany(i => Find("line" + i).transform.Cast<Transform>()).Where(t => int.TryParse(t.name, out _)).ToArray();
+
+	/// <summary>Count blocks' right swipe: the direction shown beside the number of boxes.</summary>
+	static int RightSwipe(Fourth_BSManager_DradaVex m)
+	{
+		string count = Boxes().Length.ToString();
+		return Array.IndexOf(m.swipeRender, m.swipeObject[Array.FindIndex(m.swipeText, t => t.text == count)].sprite);
+	}
+
+	/// <summary>Cats and fish's right swipe: the direction shown under the cat that caught most.</summary>
+	static int RightSwipe(Fifth_BSManager_DradaVex m)
+	{
+		int[] caught = m.arrayRound[m.randomSetting].variable;
+		return Array.IndexOf(m.swipeRender, m.swipeObject[Array.IndexOf(caught, caught.Max())].sprite);
+	}
+
 	static string Sort(GameObject card, bool right) => "ThirdSwipe," + ((card.name == "Left") == right ? 1 : 2);
 
 	[Fact]
@@ -81,7 +100,7 @@ public class MinigameTests
 		int card = Array.FindIndex(m.cardObj, c => c.name == "T");
 		Assert.Contains(m.questionText[1].text, Questions.Easy.Select(q => q.ques));
 		Assert.Equal(Questions.Easy.First(q => q.ques == m.questionText[1].text).answ_1.Replace("/", "\n"), m.cardText[card].text);
-		int dir = Array.IndexOf(m.swipeRender, m.swipeObject[card].sprite);
+		int dir = RightSwipe(m);
 		phones[0].Send("SecondSwipe," + dir);
 		phones[1].Send("SecondSwipe," + (dir + 1) % 4);
 		Until(() => m.playerScore[0] == 5 && m.penaltyObj[1].activeSelf, 5, "the score and the tray");
@@ -140,13 +159,11 @@ public class MinigameTests
 		TestPhone[] phones = HostGame("Fourth_BS", 2);
 		var m = Get<Fourth_BSManager_DradaVex>("BS");
 		Until(() => m.swipeObject[3].gameObject.activeSelf, 40, "the four numbers");
-		Transform[] boxes = Enumerable.Range(1, 4).SelectMany(i => Find("line" + i).transform.Cast<Transform>()).Where(t => int.TryParse(t.name, out _)).ToArray();
-		Transform[] shadows = boxes.SelectMany(b => b.Cast<Transform>()).ToArray();
+		Transform[] shadows = Boxes().SelectMany(b => b.Cast<Transform>()).ToArray();
 		Assert.NotEmpty(shadows);
 		Assert.All(shadows, s => Assert.Equal(s.parent.name + "shadow", s.name));
 		Assert.All(shadows, s => Assert.Equal(Vector3.one, s.localScale));
-		int choice = Array.FindIndex(m.swipeText, t => t.text == boxes.Length.ToString());
-		int dir = Array.IndexOf(m.swipeRender, m.swipeObject[choice].sprite);
+		int dir = RightSwipe(m);
 		phones[0].Send("FourthSwipe," + dir);
 		phones[1].Send("FourthSwipe," + (dir + 1) % 4);
 		Until(() => m.playerScore[0] == 5 && m.penaltyObj[1].activeSelf, 5, "the score and the tray");
@@ -159,7 +176,7 @@ public class MinigameTests
 		var m = Get<Fifth_BSManager_DradaVex>("BS");
 		Until(() => m.swipeObject[3].gameObject.activeSelf, 40, "the cats' directions");
 		int[] caught = m.arrayRound[m.randomSetting].variable;
-		int dir = Array.IndexOf(m.swipeRender, m.swipeObject[Array.IndexOf(caught, caught.Max())].sprite);
+		int dir = RightSwipe(m);
 		phones[0].Send("FifthSwipe," + dir);
 		phones[1].Send("FifthSwipe," + (dir + 1) % 4);
 		Until(() => m.playerScore[0] == 5 && m.penaltyObj[1].activeSelf, 5, "the score and the tray");
@@ -281,7 +298,7 @@ public class MinigameTests
 		{
 			Until(() => m.swipeObject[0].transform.localScale.x == 0, 30, "the signs to go");
 			Until(() => m.swipeObject[0].transform.localScale.x > 0.9f, 40, "the signs");
-			return Array.IndexOf(m.swipeRender, m.swipeObject[Array.FindIndex(m.cardObj, c => c.name == "T")].sprite);
+			return RightSwipe(m);
 		}, m.ChkTime, m.playerScore);
 	}
 
@@ -294,8 +311,7 @@ public class MinigameTests
 		{
 			Until(() => m.swipeManager[0].localPosition.x != -779, 30, "the numbers to go");
 			Until(() => m.swipeManager[0].localPosition.x == -779, 30, "the numbers");
-			int boxes = Enumerable.Range(1, 4).Sum(i => Find("line" + i).transform.Cast<Transform>().Count(t => int.TryParse(t.name, out _)));
-			return Array.IndexOf(m.swipeRender, m.swipeObject[Array.FindIndex(m.swipeText, t => t.text == boxes.ToString())].sprite);
+			return RightSwipe(m);
 		}, m.ChkTime, m.playerScore);
 	}
 
@@ -308,8 +324,7 @@ public class MinigameTests
 		{
 			Until(() => !m.swipeObject[3].gameObject.activeSelf, 30, "the signs to go");
 			Until(() => m.swipeObject[3].gameObject.activeSelf, 40, "the signs");
-			int[] caught = m.arrayRound[m.randomSetting].variable;
-			return Array.IndexOf(m.swipeRender, m.swipeObject[Array.IndexOf(caught, caught.Max())].sprite);
+			return RightSwipe(m);
 		}, m.ChkTime, m.playerScore);
 	}
 }
