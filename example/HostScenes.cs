@@ -167,14 +167,7 @@ public static class HostScenes
 		GameObject playerManager = Obj("PlayerManager");
 		playerManager.At(0, -400);
 		GameObject failEffect = Engine.Asset(Obj("FailEffect"));
-		s.trays = Each(4, i =>
-		{
-			GameObject tray = Img("Tray" + i, playerManager, false).gameObject;
-			tray.tag = "penalty";
-			tray.With<Rigidbody2D>();
-			tray.With<CommonPenalty_DradaVex>();
-			return tray;
-		});
+		s.trays = new GameObject[4];
 		s.characters = Each(4, i => Character(i, playerManager, s.trays, failEffect, gameType));
 		GameObject[] stands = Each(4, i => Img("Stand" + i, playerManager).gameObject);
 		s.names = Each(4, i => Label("Name" + i, playerManager, ""));
@@ -203,7 +196,14 @@ public static class HostScenes
 		GameObject c = Img("Character" + i, parent).gameObject;
 		c.At(-720 + 480 * i, 0);
 		c.With<AudioSource>();
-		c.With<PolygonCollider2D>();
+		c.With<PolygonCollider2D>().points = new[] { new Vector2(-150, -200), new Vector2(150, -200), new Vector2(150, 200), new Vector2(-150, 200) };
+		// The tray hangs over its own character and lands on it in about half a second.
+		GameObject tray = trays[i] = Img("Tray" + i, c, false).gameObject;
+		tray.At(0, 2000);
+		tray.tag = "penalty";
+		tray.With<Rigidbody2D>().gravityScale = 1400;
+		tray.With<BoxCollider2D>().size = new Vector2(300, 100);
+		tray.With<CommonPenalty_DradaVex>();
 		var character = c.With<CommonCharacter_DradaVex>();
 		character.anim = c.With<Animator>();
 		character.heart = Img("Heart", c).gameObject.With<Animator>();

@@ -186,13 +186,16 @@ public class BigScreenTests
 		Until(() => Time.timeScale == 0, 5, "the pause");
 		Assert.True(Host.obj_Pause.activeSelf);
 		string left = TextOf("TapTime");
+		MinigameTests.TrayOf(1).SetActive(true);
 		For(2);
 		Assert.Equal(left, TextOf("TapTime"));
+		Assert.Equal(2000, MinigameTests.TrayOf(1).transform.localPosition.y);
 		Until(() => phones[0].fromHost.Contains("Pause"), 5, "the echo");
 		phones[1].Send("Resume");
 		Until(() => Time.timeScale == 1 && !Host.obj_Pause.activeSelf, 5, "the resume");
 		For(2);
 		Assert.NotEqual(left, TextOf("TapTime"));
+		Assert.True(MinigameTests.Heart(1).IsName("Heart3"));
 		Until(() => phones[0].fromHost.Contains("Resume"), 5, "the echo");
 	}
 

@@ -104,6 +104,10 @@ public class MinigameTests
 		phones[0].Send("SecondSwipe," + dir);
 		phones[1].Send("SecondSwipe," + (dir + 1) % 4);
 		Until(() => m.playerScore[0] == 5 && m.penaltyObj[1].activeSelf, 5, "the score and the tray");
+		Until(() => m.swipeObject[0].transform.localScale.x == 0, 30, "the signs to go");
+		Until(() => m.swipeObject[0].transform.localScale.x > 0.9f, 40, "the next signs");
+		phones[1].Send("SecondSwipe," + RightSwipe(m));
+		Until(() => m.playerScore[1] == 5, 5, "the score after the missed round");
 	}
 
 	[Fact]
@@ -116,9 +120,13 @@ public class MinigameTests
 		phones[0].Send(Sort(TopCard(0), true));
 		phones[1].Send(Sort(TopCard(1), false));
 		Until(() => m.playerScoreText[0].text == "1" && m.penaltyObj[1].activeSelf, 5, "the sorts");
+		phones[1].Send(Sort(TopCard(1), true));
 		For(1);
 		Assert.Equal(10, Find("CardPlayer0").transform.childCount);
 		Assert.Equal(0, m.playerScore[1]);
+		Until(() => !m.penaltyObj[1].activeSelf, 2, "the tray to land and go");
+		phones[1].Send(Sort(TopCard(1), true));
+		Until(() => m.playerScore[1] == 1, 5, "the sort after the tray");
 	}
 
 	[Fact]
@@ -127,7 +135,9 @@ public class MinigameTests
 		TestPhone[] phones = HostGame("Third_BS", 4);
 		var m = Get<Third_BSManager_DradaVex>("BS");
 		Until(() => m.bMake, 10, "the cards");
-		Hit(0);
+		For(1);
+		phones[0].Send(Sort(TopCard(0), false));
+		Until(() => Heart(0).IsName("Heart3") && !m.penaltyObj[0].activeSelf, 5, "the tray");
 		for (int i = 1; i <= 3; i++)
 		{
 			For(1);
@@ -184,26 +194,28 @@ public class MinigameTests
 		Assert.Equal(caught.Select(c => c.ToString()), m.gameRoundText.Select(t => t.text));
 	}
 
-	/// <summary>A penalty tray lands on the seat's character; there is no physics, so the test
-	/// delivers the collision.</summary>
-	internal static void Hit(int seat)
+	/// <summary>Drops the seat's tray as a miss does, and waits until it has landed and gone.</summary>
+	static void Drop(int seat)
 	{
-		Find("Character" + seat).SendMessage("OnCollisionEnter2D", new Collision2D(TrayOf(seat)));
-		For(1.1f);
+		TrayOf(seat).SetActive(true);
+		Until(() => !TrayOf(seat).activeSelf, 3, "the tray to land and go");
 	}
 
-	static GameObject TrayOf(int seat) => Find("PlayerManager").transform.Find("Tray" + seat).gameObject;
+	internal static GameObject TrayOf(int seat) => Find("Character" + seat).transform.Find("Tray" + seat).gameObject;
 	internal static AnimatorStateInfo Heart(int seat) => Find("Character" + seat).transform.Find("Heart").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
 	[Fact]
 	public void ATrayCostsAHeartDownToStoneAndThreeWinsInARowGiveHeartsBack()
 	{
 		HostGame("First_BS", 1, false);
 		var character = Get<CommonCharacter_DradaVex>("Character0");
-		Hit(0);
-		Assert.True(Heart(0).IsName("Heart3"));
-		Hit(0);
+		TrayOf(0).SetActive(true);
+		For(0.3f);
+		Assert.False(Heart(0).IsName("Heart3"));
+		Until(() => Heart(0).IsName("Heart3"), 1, "the tray to land");
+		Until(() => !TrayOf(0).activeSelf, 2, "the tray to go");
+		Drop(0);
 		Assert.True(Heart(0).IsName("Heart2"));
-		Hit(0);
+		Drop(0);
 		Assert.True(Heart(0).IsName("Heart1"));
 		Assert.True(character.anim.GetCurrentAnimatorStateInfo(0).IsName("PinkSmoke"));
 		character.WinTime();
@@ -218,7 +230,7 @@ public class MinigameTests
 	{
 		HostGame("First_BS", 1, false);
 		var character = Get<CommonCharacter_DradaVex>("Character1");
-		for (int i = 0; i < 3; i++) Hit(1);
+		for (int i = 0; i < 3; i++) Drop(1);
 		character.SetChkNum();
 		Assert.True(Heart(1).IsName("Heart1"));
 		character.SetChkNum();

@@ -1,7 +1,7 @@
 /*
  * Engine stand-in: the one world every object lives in, and the frame loop. It calls the scripts'
- * Awake, OnEnable, Start, Update, OnGUI, OnDisable and OnDestroy by reflection, runs coroutines and
- * invokes, loads scenes and destroys objects at the end of the frame.
+ * Awake, OnEnable, Start, Update, OnGUI, OnDisable and OnDestroy by reflection, moves falling bodies,
+ * runs coroutines and invokes, loads scenes and destroys objects at the end of the frame.
  */
 using System;
 using System.Collections;
@@ -154,6 +154,7 @@ namespace UnityEngine
 			MonoBehaviour[] scripts = behaviours.ToArray();
 			foreach (MonoBehaviour mb in scripts)
 				if (!mb.started && mb.awoken && Live(mb)) RunStart(mb);
+			Rigidbody2D.Fall(Time.deltaTime);
 			foreach (MonoBehaviour mb in scripts)
 				if (mb.started && Live(mb)) Call(mb, "Update");
 			foreach (Coroutine c in routines.ToArray())
