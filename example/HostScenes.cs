@@ -270,7 +270,8 @@ public static class HostScenes
 		return end;
 	}
 
-	static Sprite[] Directions() => Sprites("Swipe", 4);
+	/// <summary>The direction signs, indexed as the scripts index them.</summary>
+	static Sprite[] Directions() => new[] { Sprite("Down"), Sprite("Left"), Sprite("Right"), Sprite("Up") };
 
 	static void First()
 	{
@@ -320,7 +321,7 @@ public static class HostScenes
 		GameObject cards = Obj("Cards", s.bs);
 		manager.cardObj = Each(4, i => Img("Card" + i, cards, false).gameObject);
 		manager.cardImage = Each(4, i => manager.cardObj[i].GetComponent<Image>());
-		manager.cardText = Each(4, i => Label("CardText", manager.cardObj[i], ""));
+		manager.cardText = Each(4, i => Label("CardText" + i, manager.cardObj[i], ""));
 		manager.falseChk = Each(4, i => Img("False", manager.cardObj[i]));
 		manager.trueChk = Each(4, i => Img("True", manager.cardObj[i]));
 		manager.swipeObject = Each(4, i =>
@@ -350,14 +351,15 @@ public static class HostScenes
 		manager.cardObject = Each(4, i =>
 		{
 			GameObject card = Img("Card" + i, null).gameObject;
-			Img("Picture", card);
+			Img("Picture" + i, card);
 			card.With<Third_BS_CardAlpha_DradaVex>();
 			return Engine.Asset(card);
 		});
-		manager.CategoryA = Sprites("CategoryA", 19);
-		manager.CategoryB = Sprites("CategoryB", 19);
-		manager.CategoryC = Sprites("CategoryC", 19);
-		manager.CategoryD = Sprites("CategoryD", 19);
+		// Category B's cards are sorted right, the others' left.
+		manager.CategoryA = Sprites("LeftA", 19);
+		manager.CategoryB = Sprites("RightB", 19);
+		manager.CategoryC = Sprites("LeftC", 19);
+		manager.CategoryD = Sprites("LeftD", 19);
 		manager.fadeImage = Each(4, i => Img("Fade" + i, ui));
 		manager.SpearObj = Each(4, i => Img("Spear" + i, ui).transform);
 		manager.Uppear = Each(5, i => Img("Upper" + i, ui).transform);
@@ -400,15 +402,21 @@ public static class HostScenes
 		manager.setEnd = s.result;
 		GameObject floor = Obj("Floor");
 		for (int i = 1; i <= 4; i++) Obj("line" + i, floor).At(-400 + 200 * i, -200);
-		manager.floorBox = Each(3, i => Engine.Asset(Img("Box", null).gameObject));
+		manager.floorBox = Each(3, i =>
+		{
+			Image box = Img("Box", null);
+			box.sprite = Sprite("Box");
+			return Engine.Asset(box.gameObject);
+		});
 		GameObject shadow = Img("BoxShadow", null).gameObject;
 		shadow.With<Fourth_BoxShadow_DradaVex>();
 		manager.Shadow = Engine.Asset(shadow);
 		manager.uiBoxCountText = Label("BoxCount", s.bs, "");
 		manager.fourthEffect = Obj("BoxEffect", s.bs).With<Animator>();
 		manager.swipeManager = Each(4, i => Obj("Choice" + i, s.bs).At(i < 2 ? -1500 : 1500, i % 2 == 0 ? 150 : -150));
-		manager.swipeObject = Each(4, i => Img("Swipe", manager.swipeManager[i].gameObject, false));
-		manager.swipeText = Each(4, i => Label("Number", manager.swipeManager[i].gameObject, ""));
+		// Each arrow is under its number, so that it pairs with it under the name the script gives the number.
+		manager.swipeText = Each(4, i => Label("Number" + i, manager.swipeManager[i].gameObject, ""));
+		manager.swipeObject = Each(4, i => Img("Swipe" + i, manager.swipeText[i].gameObject, false));
 		manager.swipeRender = Directions();
 		manager.CountObj = Sprites("Count", 5);
 		Img("CountObj", s.bs).enabled = false;
@@ -431,9 +439,10 @@ public static class HostScenes
 		manager.rankObj = s.ranks;
 		manager.setEnd = s.result;
 		GameObject cats = Obj("Cats");
+		var catObjs = new GameObject[4];
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject cat = Img("Cat" + i, cats).gameObject;
+			GameObject cat = catObjs[i] = Img("Cat" + i, cats).gameObject;
 			cat.At(-570 + 380 * i, 240);
 			cat.With<Animator>();
 			cat.With<AudioSource>();
@@ -456,7 +465,7 @@ public static class HostScenes
 		fishScript.adIn = Clip("FishIn");
 		manager.fishObj = Engine.Asset(fish);
 		manager.gameRoundText = Each(4, i => Label("Catches" + i, s.bs, ""));
-		manager.swipeObject = Each(4, i => Img("Swipe" + i, s.bs, false));
+		manager.swipeObject = Each(4, i => Img("Swipe" + i, catObjs[i], false));
 		manager.swipeRender = Directions();
 		// In row r, cat r % 4 catches the most fish, and the others one, two and three fewer.
 		manager.arrayRound = Each(40, row => new arrayCount

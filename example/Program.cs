@@ -4,8 +4,9 @@
  * ConnectClient_DradaVex. Frames run in real time while typed lines, one a line, become input:
  *   wait S | key KEYCODE | drag X1 Y1 X2 Y2 | tap X Y | click OBJECT METHOD [ARG] |
  *   type OBJECT TEXT | show | quit
- * The log and "show" (the scene's name and the text of every active Text) are the screen. The end
- * of input ends the run, once the commands before it are done.
+ * The log and "show" (the scene's name, the text of every active Text, then every active Image's
+ * sprite as PARENT/NAME: SPRITE) are the screen. The end of input ends the run, once the commands
+ * before it are done.
  */
 using System;
 using System.Collections.Concurrent;
@@ -89,6 +90,8 @@ static class Program
 					Console.WriteLine("scene " + Application.loadedLevelName);
 					foreach (Text t in UnityEngine.Object.FindObjectsOfType(typeof(Text)))
 						if (t.enabled && t.text.Length > 0) Console.WriteLine("  " + t.name + ": " + t.text.Replace("\r", "").Replace("\n", " "));
+					foreach (Image i in UnityEngine.Object.FindObjectsOfType(typeof(Image)))
+						if (i.enabled && i.sprite != null) Console.WriteLine("  " + (i.transform.parent == null ? "" : i.transform.parent.name) + "/" + i.name + ": " + i.sprite.name);
 					break;
 				default: Console.WriteLine("unknown command: " + line); break;
 			}
