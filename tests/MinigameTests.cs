@@ -38,6 +38,14 @@ public class MinigameTests
 	/// <summary>The quiz's right swipe: the direction shown under the card of the right answer.</summary>
 	static int RightSwipe(Second_BSManager_DradaVex m) => Array.IndexOf(m.swipeRender, m.swipeObject[Array.FindIndex(m.cardObj, c => c.name == "T")].sprite);
 
+	/// <summary>Waits for this round's signs to go and the next round's to show, and gives its right swipe.</summary>
+	static int NextRightSwipe(Second_BSManager_DradaVex m)
+	{
+		Until(() => m.swipeObject[0].transform.localScale.x == 0, 30, "the signs to go");
+		Until(() => m.swipeObject[0].transform.localScale.x > 0.9f, 40, "the next signs");
+		return RightSwipe(m);
+	}
+
 	static Transform[] Boxes() => Enumerable.Range(1, 4).SelectMany(i => Find("line" + i).transform.Cast<Transform>()).Where(t => int.TryParse(t.name, out _)).ToArray();
 
 	/// <summary>Count blocks' right swipe: the direction shown beside the number of boxes.</summary>
@@ -104,9 +112,7 @@ public class MinigameTests
 		phones[0].Send("SecondSwipe," + dir);
 		phones[1].Send("SecondSwipe," + (dir + 1) % 4);
 		Until(() => m.playerScore[0] == 5 && m.penaltyObj[1].activeSelf, 5, "the score and the tray");
-		Until(() => m.swipeObject[0].transform.localScale.x == 0, 30, "the signs to go");
-		Until(() => m.swipeObject[0].transform.localScale.x > 0.9f, 40, "the next signs");
-		phones[1].Send("SecondSwipe," + RightSwipe(m));
+		phones[1].Send("SecondSwipe," + NextRightSwipe(m));
 		Until(() => m.playerScore[1] == 5, 5, "the score after the missed round");
 	}
 
@@ -306,12 +312,7 @@ public class MinigameTests
 	{
 		HostGame("Second_BS", 3);
 		var m = Get<Second_BSManager_DradaVex>("BS");
-		RanksRightAnswers(() =>
-		{
-			Until(() => m.swipeObject[0].transform.localScale.x == 0, 30, "the signs to go");
-			Until(() => m.swipeObject[0].transform.localScale.x > 0.9f, 40, "the signs");
-			return RightSwipe(m);
-		}, m.ChkTime, m.playerScore);
+		RanksRightAnswers(() => NextRightSwipe(m), m.ChkTime, m.playerScore);
 	}
 
 	[Fact]
