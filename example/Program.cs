@@ -5,8 +5,8 @@
  *   wait S | key KEYCODE | drag X1 Y1 X2 Y2 | tap X Y | click OBJECT METHOD [ARG] |
  *   type OBJECT TEXT | show | quit
  * The log and "show" (the scene's name, the text of every active Text, then every active Image's
- * sprite as PARENT/NAME: SPRITE) are the screen. The end of input ends the run, once the commands
- * before it are done.
+ * sprite as PARENT/NAME: SPRITE; only what is not scaled to nothing and lies on the screen) are
+ * the screen. The end of input ends the run, once the commands before it are done.
  */
 using System;
 using System.Collections.Concurrent;
@@ -89,9 +89,9 @@ static class Program
 				case "show":
 					Console.WriteLine("scene " + Application.loadedLevelName);
 					foreach (Text t in UnityEngine.Object.FindObjectsOfType(typeof(Text)))
-						if (t.enabled && t.text.Length > 0) Console.WriteLine("  " + t.name + ": " + t.text.Replace("\r", "").Replace("\n", " "));
+						if (t.enabled && t.text.Length > 0 && Seen(t.transform)) Console.WriteLine("  " + t.name + ": " + t.text.Replace("\r", "").Replace("\n", " "));
 					foreach (Image i in UnityEngine.Object.FindObjectsOfType(typeof(Image)))
-						if (i.enabled && i.sprite != null) Console.WriteLine("  " + (i.transform.parent == null ? "" : i.transform.parent.name) + "/" + i.name + ": " + i.sprite.name);
+						if (i.enabled && i.sprite != null && Seen(i.transform)) Console.WriteLine("  " + (i.transform.parent == null ? "" : i.transform.parent.name) + "/" + i.name + ": " + i.sprite.name);
 					break;
 				default: Console.WriteLine("unknown command: " + line); break;
 			}
@@ -100,6 +100,13 @@ static class Program
 		{
 			Console.WriteLine("bad command: " + line);
 		}
+	}
+
+	// What a player could see: not scaled to nothing, and on the screen (the canvases are centred on 0, 0).
+	static bool Seen(Transform t)
+	{
+		Vector3 s = t.lossyScale, p = t.position;
+		return s.x != 0 && s.y != 0 && Math.Abs(p.x) <= Screen.width / 2 && Math.Abs(p.y) <= Screen.height / 2;
 	}
 
 	static GameObject Find(string name)
