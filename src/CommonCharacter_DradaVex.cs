@@ -299,7 +299,10 @@ public class CommonCharacter_DradaVex : MonoBehaviour
         bThird = false; //3단계 실험 할 수 있게
 
         for(int i = 0; i< 5; i++) // 조각 삭제하기
+        {
+            Destroy(brokenList[i].GetComponent<Image>().sprite);
             Destroy(brokenList[i]);
+        }
     }
     public void IdleTime()
     {
@@ -366,7 +369,7 @@ public class CommonCharacter_DradaVex : MonoBehaviour
     }
     private void OnCollisionEnter2D(Collision2D coll)
     {
-        if (hp == 0 && coll.gameObject.tag != "penalty")
+        if (hp == 0 || coll.gameObject.tag != "penalty")
         {
             return;
         }

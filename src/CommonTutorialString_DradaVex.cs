@@ -103,6 +103,7 @@ public class CommonTutorialString_DradaVex : MonoBehaviour
             tapTime.text = _time.ToString();
             yield return new WaitForSeconds(1.0f);
         }
+        bTouch = true;
         GameObject.Find("ReadyObject").GetComponent<CommonTutorialManager_DradaVex>().StartCoroutine("StartGame");
         StopCoroutine("SkipTime");
     }
@@ -112,6 +113,7 @@ public class CommonTutorialString_DradaVex : MonoBehaviour
 		AudioManager_DradaVex.GetInstance().SoundStrat("Tuto");
 		if (bTouch == false)
 		{
+			bTouch = true;
 			ElapsedTime = m_Builder.Length;
 			m_EndIndex = m_Builder.Length;
             tapTime.text = "0";

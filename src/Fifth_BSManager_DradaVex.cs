@@ -336,7 +336,7 @@ public class Fifth_BSManager_DradaVex : MonoBehaviour {
             csplobby.GameStart(0);
             System.GC.Collect();
         }
-        else if(Input.GetMouseButtonDown(0))
+        else if(Application.isEditor && Input.GetMouseButtonDown(0))
         {
             ChkTime(0,0);
             ChkTime(1,1);

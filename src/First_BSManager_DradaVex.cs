@@ -193,12 +193,12 @@ public class First_BSManager_DradaVex : MonoBehaviour {
 		{
 			case 0:
 				questionText[1].text = "+";
-				questionText[1].DOColor(new Color(0.9f, 0.3f, 0.37f, 255), 0.5f);
+				questionText[1].DOColor(new Color(0.184f, 0.592f, 0.05f, 255), 0.5f);
 			break;
 				
 			case 1:
 				questionText[1].text = "-";
-				questionText[1].DOColor(new Color(0.184f, 0.592f, 0.05f, 255), 0.5f);
+				questionText[1].DOColor(new Color(0.9f, 0.3f, 0.37f, 255), 0.5f);
 			break;
 				
 			case 2:
@@ -459,14 +459,14 @@ public class First_BSManager_DradaVex : MonoBehaviour {
 
 	void Update() {
 	
-		if( Input.GetMouseButtonDown(0) )
+		if( Application.isEditor && Input.GetMouseButtonDown(0) )
 		{
 			ChkTime(0, 0);
 			ChkTime(1, 0);
 			ChkTime(2, 0);
 			ChkTime(3, 0);
 		}
-		else if( Input.GetMouseButtonDown(1) )
+		else if( Application.isEditor && Input.GetMouseButtonDown(1) )
 		{
 			ChkTime(0, 1);
 			ChkTime(1, 1);

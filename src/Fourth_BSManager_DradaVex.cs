@@ -33,6 +33,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
     int line = 0;
 
     public int balance = 0;                                 // 밸런스 맞추기
+    int startBalance;                                       // the scene's balance, restored each round
 
     public GameObject[] rankObj;                            //순위 Obj
     int chkRank = 0;                                        //순위 체크
@@ -62,6 +63,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
             playerName[i].text = csplobby.iPlayerName[i];
         }
         gameEndCount = 0;
+        startBalance = balance;
         sceneNum = Application.loadedLevel;
     }
 
@@ -75,6 +77,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
             setEnd.SetActive(true);
             setEnd.transform.DOLocalMoveY(0f,0.3f).SetEase(Ease.OutBounce);
             StopAllCoroutines();
+            yield break;
         }
         Init();
 
@@ -96,6 +99,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
         int num = 7;                                //Line 3 length 
         int line = 0;
         makeIndex = Random.Range(6, 12);            
+        balance = startBalance;
         for (int i = 0; i < arr.GetLength(0); i++)
         {
             bool bChk = true;
@@ -970,7 +974,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
             csplobby.GameStart(0);
             System.GC.Collect();
         }
-        else if (Input.GetMouseButtonDown(0))
+        else if (Application.isEditor && Input.GetMouseButtonDown(0))
         {
             ChkTime(0, 0);
             ChkTime(1, 1);

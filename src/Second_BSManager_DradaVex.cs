@@ -144,8 +144,8 @@ public class Second_BSManager_DradaVex : MonoBehaviour
             Sequence mySequence1 = DOTween.Sequence();
             mySequence.Append(questionPanel[1].DOLocalMoveX(questionPanel[1].transform.localPosition.x + 110.0f, 0.35f, false).SetEase(Ease.OutExpo));
             mySequence1.Append(questionPanel[0].DOLocalMoveX(questionPanel[0].transform.localPosition.x + 110.0f, 0.35f, false).SetEase(Ease.OutExpo));
-            mySequence.Join(questionPanel[1].DOLocalMoveX(0, 0.6f, false).SetEase(Ease.InQuad));
-            mySequence1.Join(questionPanel[0].DOLocalMoveX(-2142, 0.6f, false).SetEase(Ease.InQuad)).OnComplete(AC);
+            mySequence.Append(questionPanel[1].DOLocalMoveX(0, 0.6f, false).SetEase(Ease.InQuad));
+            mySequence1.Append(questionPanel[0].DOLocalMoveX(-2142, 0.6f, false).SetEase(Ease.InQuad)).OnComplete(AC);
 
             if (gameEndCount < 5) { questionText[1].text = WebDatabase_DradaVex.GetInstance().GetData("easy", 1); }
             else { questionText[1].text = WebDatabase_DradaVex.GetInstance().GetData("middle", 1); }
@@ -791,7 +791,7 @@ public class Second_BSManager_DradaVex : MonoBehaviour
             System.GC.Collect();
         }
 
-        else if(Input.GetMouseButtonDown(0))
+        else if(Application.isEditor && Input.GetMouseButtonDown(0))
         {
             ChkTime(0, 0);
             ChkTime(1, 1);

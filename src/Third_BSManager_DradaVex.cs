@@ -107,7 +107,7 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 
 						Transform target = playerCardInstance.GetComponentInChildren<Transform>();
 						foreach(Transform clone in target) {
-							int index = Random.Range(0,1);
+							int index = Random.Range(0,2);
 							switch(index) {
 							case 0:
 								clone.GetComponent<Image>().sprite = CategoryA[Random.Range(0,19)];
@@ -174,7 +174,7 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 
 						Transform target = playerCardInstance.GetComponentInChildren<Transform>();
 						foreach(Transform clone in target) {
-							int index = Random.Range(0,1);
+							int index = Random.Range(0,2);
 							switch(index) {
 							case 0:
 								clone.GetComponent<Image>().sprite = CategoryA[Random.Range(0,19)];
@@ -798,12 +798,12 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 		if(Input.GetKeyDown(KeyCode.UpArrow)) {
 			csplobby.GameStart(0);
 		}
-		else if(Input.GetMouseButtonDown(0)) {
+		else if(Application.isEditor && Input.GetMouseButtonDown(0)) {
 			ChkCard(0, "Left");
 			ChkCard(1, "Left");
 			ChkCard(2, "Left");
 			ChkCard(3, "Left");
-		} else if(Input.GetMouseButtonDown(1)) {
+		} else if(Application.isEditor && Input.GetMouseButtonDown(1)) {
 			ChkCard(0, "Right");
 			ChkCard(1, "Right");
 			ChkCard(2, "Right");

@@ -36,17 +36,18 @@ public class Third_BS_Time_DradaVex : MonoBehaviour {
 			textTime.text = _time.ToString("0.0");
 
 
-			// The truncated value stays at 29 for about ten ticks, so the cue and the sound repeat
-			// on each of those ticks.
-			if ((int)_time == 29) 
+			// The truncated value stays at 29 for about ten ticks, so timeIndex lets each cue and its
+			// sound fire on the first of those ticks only.
+			if ((int)_time == 29 && timeIndex == 0) 
 			{
 				GameObject.Find("BS").GetComponent<Third_BSManager_DradaVex>().ThirtySecond();
 				GetComponent<AudioSource>().PlayOneShot(adThirty);
 				++timeIndex;
 			} 
-			else if ((int)_time == 9) {
+			else if ((int)_time == 9 && timeIndex == 1) {
 				GameObject.Find("BS").GetComponent<Third_BSManager_DradaVex>().TenSecond();
 				GetComponent<AudioSource>().PlayOneShot(adTen);
+				++timeIndex;
 			} 
 			else if ((int)_time == 0) {
 				GameObject.Find("BS").GetComponent<Third_BSManager_DradaVex>().bMake = false;
@@ -56,7 +57,7 @@ public class Third_BS_Time_DradaVex : MonoBehaviour {
 				yield return new WaitForSeconds (3);
 				setEnd.SetActive (true);
 				setEnd.transform.DOLocalMoveY (0, (float)0.3).SetEase (Ease.OutBounce);
-				StopCoroutine("Start");
+				yield break;
 			}
 			yield return new WaitForSeconds (0.1f);
 		}

@@ -125,9 +125,11 @@ public class BigScreenTests
 		For(1);
 		Assert.StartsWith(" This game", TextOf("Dialog"));
 		phones[0].Send("Skip");
+		phones[0].Send("Skip");
 		Until(() => phones[1].fromHost.Contains("SkipSuccess"), 5, "SkipSuccess");
 		Until(() => TextOf("HowToPlay") == "Ready", 2, "the Ready sign");
 		Until(() => TextOf("RoundText") == "Round\n1", 10, "the first round");
+		Assert.Single(phones[1].fromHost, msg => msg == "SkipSuccess");
 	}
 	[Fact]
 	public void TheGameSelectIndexMapsToTheFiveMinigames()
@@ -219,7 +221,9 @@ public class BigScreenTests
 		Assert.DoesNotContain("SkipSuccess", phones[0].fromHost);
 		Until(() => phones[0].fromHost.Contains("SkipSuccess"), 3, "SkipSuccess");
 		Assert.Equal("0", TextOf("TapTime"));
+		phones[0].Send("Skip");
 		Until(() => Get<Third_BSManager_DradaVex>("BS").bMake, 10, "the cards");
+		Assert.Single(phones[0].fromHost, msg => msg == "SkipSuccess");
 	}
 	[Fact]
 	public void TheBigScreensClosingPopupEndsTheGameInTheRoomBeforeItQuits()

@@ -4,7 +4,9 @@
  * swipe.
  */
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -105,6 +107,10 @@ public class MinigameTests
 		TestPhone[] phones = HostGame("Second_BS", 3);
 		var m = Get<Second_BSManager_DradaVex>("BS");
 		Until(() => m.swipeObject[0].transform.localScale.x > 0.9f, 40, "the direction signs");
+		Engine.Tap(960, 540);
+		For(0.3f);
+		Assert.Equal(new[] { 0, 0, 0, 0 }, m.playerScore);
+		Assert.DoesNotContain(m.penaltyObj, tray => tray.activeSelf);
 		int card = Array.FindIndex(m.cardObj, c => c.name == "T");
 		Assert.Contains(m.questionText[1].text, Questions.Easy.Select(q => q.ques));
 		Assert.Equal(Questions.Easy.First(q => q.ques == m.questionText[1].text).answ_1.Replace("/", "\n"), m.cardText[card].text);
@@ -165,6 +171,9 @@ public class MinigameTests
 		Assert.False(m.TenSecondObj[0].activeSelf);
 		Until(() => TextOf("TimeText") == "9.0", 30, "9 seconds left");
 		Assert.True(m.TenSecondObj[0].activeSelf);
+		var timer = Get<Third_BS_Time_DradaVex>("Timer");
+		var played = (List<AudioClip>)typeof(AudioSource).GetField("played", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(timer.GetComponent<AudioSource>());
+		Assert.Equal(new[] { timer.adThirty, timer.adTen }, played);
 		Until(() => TextOf("TimeText") == "0.0", 15, "the end");
 		Assert.False(m.bMake || m.enabled);
 	}
@@ -237,6 +246,8 @@ public class MinigameTests
 		HostGame("First_BS", 1, false);
 		var character = Get<CommonCharacter_DradaVex>("Character1");
 		for (int i = 0; i < 3; i++) Drop(1);
+		TrayOf(1).SetActive(true);
+		For(1.5f);
 		character.SetChkNum();
 		Assert.True(Heart(1).IsName("Heart1"));
 		character.SetChkNum();
@@ -280,8 +291,10 @@ public class MinigameTests
 		HostGame("Fourth_BS", 2, false);
 		var m = Get<Fourth_BSManager_DradaVex>("BS");
 		m.playerScore = new[] { 7, 7, 1, 0 };
-		m.setEnd.SetActive(true);
+		typeof(Fourth_BSManager_DradaVex).GetField("gameEndCount", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(m, 10);
+		m.StartCoroutine("Make");
 		Until(() => Find("WinnerPlate1") != null, 15, "the winners");
+		Assert.Equal("", TextOf("RoundText"));
 		var result = Get<CommonResult_DradaVex>("Result");
 		Assert.Equal(new[] { "Ann", "Ben" }, result.gameEndName.Select(t => t.text));
 		Assert.Equal(new Vector3(-115, -124, 0), result.winPlayerObj[0].transform.localPosition);

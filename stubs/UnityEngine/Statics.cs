@@ -132,6 +132,8 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";
 		public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
+		/// <summary>The stand-in plays the built app, never the editor.</summary>
+		public static bool isEditor => false;
 
 		/// <summary>The scene replaces the current one at the end of the frame.</summary>
 		public static void LoadLevel(string name)
