@@ -32,6 +32,12 @@ public class ClientGameManager_DradaVex : MonoBehaviour
         csplobby.AfterJoin += AfterJoin;
     }
 
+    void OnDestroy()
+    {
+        csplobby.PlayerIndexChanged -= PlayerIndexChanged;
+        csplobby.AfterJoin -= AfterJoin;
+    }
+
     /*
      * When the user is already in the lobby, It occurs when a prefab is created.
      */

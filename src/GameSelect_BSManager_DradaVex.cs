@@ -36,15 +36,15 @@ public class GameSelect_BSManager_DradaVex : MonoBehaviour {
 
 	void Update() {
 		if(Input.GetKeyDown(KeyCode.LeftArrow)) {
-			StartCoroutine("First");
+			BtnSelect(0);
 		}else if(Input.GetKeyDown(KeyCode.UpArrow)) {
-			StartCoroutine("Second");
+			BtnSelect(1);
 		}else if(Input.GetKeyDown(KeyCode.JoystickButton0)) {
-			StartCoroutine("Third");
+			BtnSelect(2);
 		}else if(Input.GetKeyDown(KeyCode.RightArrow)) {
-			StartCoroutine("Fourth");
+			BtnSelect(3);
 		}else if(Input.GetKeyDown(KeyCode.DownArrow)) {
-			StartCoroutine("Fifth");
+			BtnSelect(4);
 		}
 	}
 

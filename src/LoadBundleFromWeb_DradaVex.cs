@@ -3,7 +3,12 @@ using UnityEngine;
 
 public class LoadBundleFromWeb_DradaVex : MonoBehaviour
 {
-    private string path = "jar:file://" + Application.dataPath + "!/assets/bundle.unity3d";
+    private string path;
+
+    void Awake()
+    {
+        path = "jar:file://" + Application.dataPath + "!/assets/bundle.unity3d";
+    }
 
     void OnGUI()
     {
@@ -20,7 +25,7 @@ public class LoadBundleFromWeb_DradaVex : MonoBehaviour
         while (!Caching.ready)
             yield return null;
 
-        using (WWW asset = WWW.LoadFromCacheOrDownload(path, 0))
+        using (WWW asset = WWW.LoadFromCacheOrDownload(path, version))
         {
             yield return asset;
 

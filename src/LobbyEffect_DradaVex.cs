@@ -271,6 +271,7 @@ public class LobbyEffect_DradaVex : MonoBehaviour
         }
         for (int i = 0; i < 5; i++)
         {
+            Destroy(brokenList[i].GetComponent<Image>().sprite);
             Destroy(brokenList[i]);
         }
     }

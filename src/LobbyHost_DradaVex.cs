@@ -151,7 +151,8 @@ public class LobbyHost_DradaVex : MonoBehaviour {
 
     /// <summary>
     /// Runs before Start. A second copy arriving with a later scene load finds the existing
-    /// "_CSPLobby" object and calls Destroy on itself, so one host survives across scenes.
+    /// "_CSPLobby" object, calls Destroy on itself and sets nothing up, so one host survives
+    /// across scenes.
     /// </summary>
     void Awake()
     {
@@ -161,6 +162,7 @@ public class LobbyHost_DradaVex : MonoBehaviour {
         if (_LobbyTest != null)
         {
             Destroy(this.gameObject);
+            return;
         }
 
         this.gameObject.name = "_CSPLobby";
@@ -721,10 +723,13 @@ public class LobbyHost_DradaVex : MonoBehaviour {
             hostController.OnUserListReceived -= OnUserListReceived;
             hostController.OnGameEnd -= OnGameEnd;
             hostController.OnExit -= OnExit;
+            hostController.OnUserLeaved -= OnUserLeaved;
             hostController.OnHostJoined -= OnHostJoined;
 
             hostController.OnError -= OnError;
             hostController.OnReceived -= OnReceived;
+            hostController.OnAckFailed -= OnAckFailed;
+            hostController.OnHostDisconnected -= OnHostDisconnected;
 
             hostController.OnJoinPremiumUser -= OnJoinPremiumUser;
             hostController.OnLeavePremiumUser -= OnLeavePremiumUser;

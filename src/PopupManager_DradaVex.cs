@@ -34,6 +34,11 @@ public class PopupManager_DradaVex : MonoBehaviour {
 
 		if (Instance == null)
 			Instance = this;
+		else
+		{
+			Destroy(gameObject);
+			return;
+		}
 		ClosePopup ();
 		DontDestroyOnLoad(gameObject);
 	}
@@ -87,7 +92,7 @@ public class PopupManager_DradaVex : MonoBehaviour {
 		popupEventSystem.SetActive (true);
 
 		if (popupType == POPUP_TYPE_DRADAVEX.POPUP_GAMESCLOSE) 
-			StartCoroutine (AutoExitCoru ());
+			StartCoroutine ("AutoExitCoru");
 		else if(popupType == POPUP_TYPE_DRADAVEX.POPUP_FistUser)
 			Invoke("CloseOneUser", 2.5f);
 	}
@@ -129,7 +134,7 @@ public class PopupManager_DradaVex : MonoBehaviour {
 
 	public void CloseGame()
 	{		
-		StopCoroutine (AutoExitCoru ());
+		StopCoroutine ("AutoExitCoru");
 		SendCloseMessageToHost ();
 
 		ClosePopup ();

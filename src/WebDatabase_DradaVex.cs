@@ -252,9 +252,6 @@ public class WebDatabase_DradaVex : MonoBehaviour
                             returnVal = webDifficultData[index].answ_4;
                             break;
                     }
-                    // Only for difficult, each read also removes the entry at the index, so a
-                    // later read at the same index returns the entry that moved into that slot.
-                    webDifficultData.RemoveAt(index);
                 }
                 break;
         }

@@ -104,12 +104,16 @@ public class BigScreenTests
 		TestPhone[] phones = HostWithPhones(2);
 		ToGameSelect(phones);
 		phones[0].Send("GameSelect,3");
+		Engine.Key(KeyCode.RightArrow);
 		For(2);
 		Assert.Equal("GameSelect_BS", Application.loadedLevelName);
 		For(8);
 		phones[0].Send("GameSelect,3");
+		For(0.5f);
+		Engine.Key(KeyCode.RightArrow);
 		Until(() => Application.loadedLevelName == "Second_BS", 30, "the quiz game");
 		Until(() => phones[1].fromHost.Contains("SecondGameClient"), 5, "the phones' quiz controller");
+		Assert.DoesNotContain("FourthGameClient", phones[1].fromHost);
 	}
 
 	[Fact]
@@ -117,8 +121,7 @@ public class BigScreenTests
 	{
 		TestPhone[] phones = HostWithPhones(2);
 		ToGameSelect(phones);
-		Engine.Key(KeyCode.LeftArrow);
-		Until(() => Application.loadedLevelName == "First_BS", 30, "the sums game");
+		Pick(() => Engine.Key(KeyCode.LeftArrow), "First_BS");
 		Until(() => Find("TutorialString") != null, 10, "the tutorial text");
 		Until(() => phones[0].fromHost.Contains("TutoSkip"), 5, "TutoSkip");
 		Assert.DoesNotContain("TutoSkip", phones[1].fromHost);

@@ -52,15 +52,15 @@ public class OtherTests
 	}
 
 	[Fact]
-	public void ReadingADifficultQuestionRemovesItAndUnknownGradesGiveNothing()
+	public void ADifficultQuestionAndItsAnswerComeFromOneEntryAndUnknownGradesGiveNothing()
 	{
 		WebDatabase_DradaVex db = Database("quiz");
 		Until(() => db.webDifficultData.Count > 0, 6, "the questions");
 		int count = db.webDifficultData.Count;
 		db.RndMethod("difficult");
-		string first = db.GetData("difficult", 1);
-		Assert.Equal(count - 1, db.webDifficultData.Count);
-		Assert.DoesNotContain(db.webDifficultData, d => d.ques == first);
+		string question = db.GetData("difficult", 1);
+		Assert.Equal(db.webDifficultData.Find(d => d.ques == question).answ_1, db.GetData("difficult", 2));
+		Assert.Equal(count, db.webDifficultData.Count);
 		Assert.Null(db.GetData("easy", 6));
 		Assert.Null(db.GetData("hard", 1));
 	}

@@ -41,6 +41,12 @@ public class PhoneTests
 		Assert.Equal(m.LobbyImage[1], m.backGround.sprite);
 		Assert.Null(Find("Backdrop"));
 
+		host.Send("GameSelectClient");
+		UntilScene("GameSelect_PS_DradaVex");
+		host.Send("Lobby");
+		UntilScene("ConnectClient_DradaVex");
+		For(0.1f);
+		m = Get<ClientGameManager_DradaVex>("Canvas");
 		first.client.Clear();
 		Until(() => Lobby.i_PlayerID == 0, 5, "the seat to move down");
 		For(0.1f);

@@ -42,7 +42,7 @@ static class Play
 	}
 
 	/// <summary>The apps' controllers live as long as the process; a script destroyed between
-	/// tests may leave a handler on them (LobbyHost_DradaVex.OnDestroy keeps OnUserLeaved).</summary>
+	/// tests without its own clean-up may leave a handler on them.</summary>
 	static void Unsubscribe(UXConnectController controller)
 	{
 		for (Type t = controller.GetType(); t != typeof(object); t = t.BaseType)
@@ -105,14 +105,17 @@ static class Play
 		Until(() => Application.loadedLevelName == "GameSelect_BS", 120, "game select");
 	}
 
-	/// <summary>The main phone's pick on game select, sent again every half second until the
-	/// intro has ended and the game loads.</summary>
-	public static void Pick(TestPhone main, int choice, string scene)
+	/// <summary>The main phone's pick on game select.</summary>
+	public static void Pick(TestPhone main, int choice, string scene) => Pick(() => main.Send("GameSelect," + choice), scene);
+
+	/// <summary>A pick on game select, made again every half second until the intro has ended and
+	/// the game loads.</summary>
+	public static void Pick(Action pick, string scene)
 	{
 		int frame = 0;
 		Until(() =>
 		{
-			if (frame++ % 30 == 0) main.Send("GameSelect," + choice);
+			if (frame++ % 30 == 0) pick();
 			return Application.loadedLevelName == scene;
 		}, 40, scene);
 	}

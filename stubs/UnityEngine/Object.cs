@@ -1,6 +1,7 @@
 /*
  * Engine stand-in: the object tree. Object (names, Instantiate as a deep copy, Destroy at the end
- * of the frame, DontDestroyOnLoad, "== null" for destroyed objects), GameObject and Component.
+ * of the frame, DontDestroyOnLoad, "== null" for destroyed objects), GameObject (SetActive on a
+ * destroyed one throws, as in the engine) and Component.
  */
 using System;
 using System.Collections;
@@ -109,6 +110,7 @@ namespace UnityEngine
 
 		public void SetActive(bool value)
 		{
+			if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
 			if (activeSelfValue == value) return;
 			bool was = activeInHierarchy;
 			activeSelfValue = value;
@@ -126,7 +128,7 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			var c = (Component)Activator.CreateInstance(type, true);
+			Component c = Construct(type);
 			Attach(c);
 			if (c is MonoBehaviour mb && activeInHierarchy && !World.building) World.Wake(mb);
 			return c;
@@ -134,9 +136,18 @@ namespace UnityEngine
 
 		internal Component AddClone(Type type)
 		{
-			var c = (Component)Activator.CreateInstance(type, true);
+			Component c = Construct(type);
 			Attach(c);
 			return c;
+		}
+
+		/// <summary>Runs the component's constructor and field initializers, during which the engine
+		/// refuses some calls (Application.dataPath).</summary>
+		static Component Construct(Type type)
+		{
+			World.constructing = true;
+			try { return (Component)Activator.CreateInstance(type, true); }
+			finally { World.constructing = false; }
 		}
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

@@ -1,6 +1,6 @@
 /*
  * Engine stand-in: the engine's static services (Time, Input, Screen, Application, Debug,
- * Resources, Handheld, GUI, Caching) and their enums.
+ * Resources, Handheld, GUI, Caching), their enums and the exceptions the engine throws.
  */
 using System;
 using System.Collections.Generic;
@@ -131,7 +131,9 @@ namespace UnityEngine
 	{
 		public static int loadedLevel { get; internal set; } = -1;
 		public static string loadedLevelName { get; internal set; } = "";
-		public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Data");
+		public static string dataPath => World.constructing
+			? throw new UnityException("get_dataPath is not allowed to be called from a MonoBehaviour constructor (or instance field initializer), call it in Awake or Start instead.")
+			: Path.Combine(AppContext.BaseDirectory, "Data");
 		/// <summary>The stand-in plays the built app, never the editor.</summary>
 		public static bool isEditor => false;
 
@@ -187,6 +189,16 @@ namespace UnityEngine
 			Vector3 m = Input.mousePosition;
 			return Input.GetMouseButtonUp(0) && position.Contains(new Vector2(m.x, Screen.height - m.y));
 		}
+	}
+
+	public class UnityException : Exception
+	{
+		public UnityException(string message) : base(message) { }
+	}
+
+	public class MissingReferenceException : Exception
+	{
+		public MissingReferenceException(string message) : base(message) { }
 	}
 
 	public static class Caching

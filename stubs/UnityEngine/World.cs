@@ -27,7 +27,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static readonly List<string> sceneOrder = new List<string>();
 		internal static readonly List<string> errors = new List<string>();
-		internal static bool building, quit;
+		internal static bool building, quit, constructing;
 		internal static string pendingScene;
 		internal static AsyncOperation pendingLoad;
 
