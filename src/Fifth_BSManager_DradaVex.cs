@@ -76,7 +76,7 @@ public class Fifth_BSManager_DradaVex : MonoBehaviour {
             for(int i=0; i<4; i++){
                 switch(i) {
                     case 0: {
-                        GameObject instancefishObj = (GameObject)Instantiate(fishObj, new Vector3(0,0,0), Quaternion.identity);
+                        GameObject instancefishObj = Instantiate(fishObj, new Vector3(0,0,0), Quaternion.identity);
                         instancefishObj.SetActive(true);
                         instancefishObj.transform.SetParent(GameObject.Find("Fish").transform);
                         instancefishObj.transform.localPosition = new Vector3(-510, -130, 0);
@@ -87,7 +87,7 @@ public class Fifth_BSManager_DradaVex : MonoBehaviour {
                     }
 
                     case 1: {
-                        GameObject instancefishObj = (GameObject)Instantiate(fishObj, new Vector3(0,0,0), Quaternion.identity);
+                        GameObject instancefishObj = Instantiate(fishObj, new Vector3(0,0,0), Quaternion.identity);
                         instancefishObj.SetActive(true);
                         instancefishObj.transform.SetParent(GameObject.Find("Fish").transform);
                         instancefishObj.transform.localPosition = new Vector3(-110, -130, 0);
@@ -98,7 +98,7 @@ public class Fifth_BSManager_DradaVex : MonoBehaviour {
                     }
 
                     case 2: {
-                        GameObject instancefishObj = (GameObject)Instantiate(fishObj, new Vector3(0,0,0), Quaternion.identity);
+                        GameObject instancefishObj = Instantiate(fishObj, new Vector3(0,0,0), Quaternion.identity);
                         instancefishObj.SetActive(true);
                         instancefishObj.transform.SetParent(GameObject.Find("Fish").transform);
                         instancefishObj.transform.localPosition = new Vector3(270, -130, 0);
@@ -109,7 +109,7 @@ public class Fifth_BSManager_DradaVex : MonoBehaviour {
                     }
 
                     case 3: {
-                        GameObject instancefishObj = (GameObject)Instantiate(fishObj, new Vector3(0,0,0), Quaternion.identity);
+                        GameObject instancefishObj = Instantiate(fishObj, new Vector3(0,0,0), Quaternion.identity);
                         instancefishObj.SetActive(true);
                         instancefishObj.transform.SetParent(GameObject.Find("Fish").transform);
                         instancefishObj.transform.localPosition = new Vector3(645, -130, 0);

@@ -143,7 +143,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd = Random.Range(0, balance);
                         if (j <= line) // j가 line의 갯수보다 작다면
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0,0,0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0,0,0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line1").transform);
                             floorObj.transform.localPosition = new Vector3(i * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -160,7 +160,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow.transform.SetParent(floorObj.transform);
                                 shadow.transform.localScale = new Vector3(0, 0, 0);
                                 shadow.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -177,7 +177,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd1 = Random.Range(0, balance);
                         if (j <= line)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line1").transform);
                             floorObj.transform.localPosition = new Vector3(i * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -194,7 +194,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow1 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow1 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow1.transform.SetParent(floorObj.transform);
                                 shadow1.transform.localScale = new Vector3(0, 0, 0);
                                 shadow1.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -211,7 +211,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd2 = Random.Range(0, balance);
                         if (lineChk < line && rndd2 != 0 && bChk)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line2").transform);
                             floorObj.transform.localPosition = new Vector3((i-1) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -229,7 +229,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow2 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow2 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow2.transform.SetParent(floorObj.transform);
                                 shadow2.transform.localScale = new Vector3(0, 0, 0);
                                 shadow2.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -246,7 +246,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd3 = Random.Range(0, balance);
                         if (j <= line)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line1").transform);
                             floorObj.transform.localPosition = new Vector3((i-1) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -263,7 +263,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -280,7 +280,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd4 = Random.Range(0, balance);
                         if (lineChk < line && rndd4 != 0 && bChk)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line2").transform);
                             floorObj.transform.localPosition = new Vector3((i-2) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -298,7 +298,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -319,7 +319,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd5 = Random.Range(0, balance);
                         if (lineChk < line && rndd5 != 0 && bChk)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line3").transform);
                             floorObj.transform.localPosition = new Vector3((i-3) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -337,7 +337,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -354,7 +354,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd6 = Random.Range(0, balance);
                         if (j <= line)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line1").transform);
                             floorObj.transform.localPosition = new Vector3((i-3) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -371,7 +371,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -388,7 +388,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd7 = Random.Range(0, balance);
                         if (lineChk < line && rndd7 != 0 && bChk)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line2").transform);
                             floorObj.transform.localPosition = new Vector3((i-4) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -406,7 +406,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -427,7 +427,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd8 = Random.Range(0, balance);
                         if (lineChk < line && rndd8 != 0 && bChk)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line3").transform);
                             floorObj.transform.localPosition = new Vector3((i-5) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -445,7 +445,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -466,7 +466,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd9 = Random.Range(0, balance);
                         if (lineChk < line && rndd9 != 0 && bChk)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line4").transform);
                             floorObj.transform.localPosition = new Vector3((i-6) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -484,7 +484,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -500,7 +500,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                     case 10:
                         if (j <= line)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line2").transform);
                             floorObj.transform.localPosition = new Vector3((i-6) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -517,7 +517,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -534,7 +534,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd10 = Random.Range(0, balance);
                         if (lineChk < line && rndd10 != 0 && bChk)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line3").transform);
                             floorObj.transform.localPosition = new Vector3((i-7) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -552,7 +552,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -573,7 +573,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd11 = Random.Range(0, balance);
                         if (lineChk < line && rndd11 != 0 && bChk)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line4").transform);
                             floorObj.transform.localPosition = new Vector3((i-8) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -591,7 +591,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -607,7 +607,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                     case 13:
                         if (j <= line)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line3").transform);
                             floorObj.transform.localPosition = new Vector3((i-8) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -624,7 +624,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -642,7 +642,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                         int rndd12 = Random.Range(0, balance);
                         if (lineChk < line && rndd12 != 0 && bChk)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line4").transform);
                             floorObj.transform.localPosition = new Vector3((i-9) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -660,7 +660,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);
@@ -677,7 +677,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                     case 15:
                         if (j <= line)
                         {
-                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                            GameObject floorObj = Instantiate(floorBox[j], new Vector3(0, 0, 0), Quaternion.identity);
                             floorObj.transform.SetParent(GameObject.Find("line4").transform);
                             floorObj.transform.localPosition = new Vector3((i-9) * 89, 1200, 0);
                             floorObj.transform.localScale = new Vector3(1, 1, 1);
@@ -693,7 +693,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
                             // shadow
                             if (j == 0)
                             {
-                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+                                GameObject shadow3 = Instantiate(Shadow.gameObject, new Vector3(0, 0, 0), Quaternion.identity);
                                 shadow3.transform.SetParent(floorObj.transform);
                                 shadow3.transform.localScale = new Vector3(0, 0, 0);
                                 shadow3.GetComponent<Fourth_BoxShadow_DradaVex>().ShadowMake(rand, cubeCount);

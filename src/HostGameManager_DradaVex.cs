@@ -127,7 +127,7 @@ public class HostGameManager_DradaVex : MonoBehaviour
 		Transform relNameObj = GameObject.Find("Player" + index).transform.FindChild("NameObj");
 		Debug.Log(index + " // is AlreadyRendered : " + relNameObj.gameObject.activeSelf.ToString());
 		
-		GameObject playerZeroNameObj = (GameObject) GameObject.Find("Player0").transform.FindChild("NameObj").gameObject;
+		GameObject playerZeroNameObj = GameObject.Find("Player0").transform.FindChild("NameObj").gameObject;
 		Debug.Log("============ " + playerZeroNameObj.activeSelf.ToString());
 		return relNameObj.gameObject.activeSelf;
 	}
@@ -142,7 +142,7 @@ public class HostGameManager_DradaVex : MonoBehaviour
         {
             case 0:
                 yield return new WaitForSeconds(0.5f);
-                GameObject nameObj0 = (GameObject) GameObject.Find("Player0").transform.FindChild("NameObj").gameObject;
+                GameObject nameObj0 = GameObject.Find("Player0").transform.FindChild("NameObj").gameObject;
 				
 				if(nameObj0.activeSelf == false){
 					nameObj0.SetActive(true);
@@ -179,7 +179,7 @@ public class HostGameManager_DradaVex : MonoBehaviour
                 break;
             case 1:
                 yield return new WaitForSeconds(0.5f);
-                GameObject nameObj1 = (GameObject) GameObject.Find("Player1").transform.FindChild("NameObj").gameObject;
+                GameObject nameObj1 = GameObject.Find("Player1").transform.FindChild("NameObj").gameObject;
                 if(nameObj1.activeSelf == false){
 					nameObj1.SetActive(true);
 					nameObj1.transform.SetParent(GameObject.Find("Player1").transform);
@@ -215,7 +215,7 @@ public class HostGameManager_DradaVex : MonoBehaviour
                 break;
             case 2:
                 yield return new WaitForSeconds(0.5f);
-                GameObject nameObj2 = (GameObject) GameObject.Find("Player2").transform.FindChild("NameObj").gameObject;
+                GameObject nameObj2 = GameObject.Find("Player2").transform.FindChild("NameObj").gameObject;
                 if(nameObj2.activeSelf == false){
 					nameObj2.SetActive(true);
 					nameObj2.transform.SetParent(GameObject.Find("Player2").transform);
@@ -251,7 +251,7 @@ public class HostGameManager_DradaVex : MonoBehaviour
                 break;
             case 3:
                 yield return new WaitForSeconds(0.5f);
-                GameObject nameObj3 = (GameObject) GameObject.Find("Player3").transform.FindChild("NameObj").gameObject;
+                GameObject nameObj3 = GameObject.Find("Player3").transform.FindChild("NameObj").gameObject;
                 if(nameObj3.activeSelf == false){
 					nameObj3.SetActive(true);
 					nameObj3.transform.SetParent(GameObject.Find("Player3").transform);

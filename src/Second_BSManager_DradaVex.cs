@@ -478,7 +478,7 @@ public class Second_BSManager_DradaVex : MonoBehaviour
 
         while (bShuffle)
         {
-            Time.timeScale = 1f + ((float)gameEndCount / 10f) * 1.5f;
+            Time.timeScale = 1f + (gameEndCount / 10f) * 1.5f;
             int rand = Random.Range(0, 4);
 
             GameObject firstobj = (GameObject)cardList[rand];

@@ -97,7 +97,7 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 			switch (i) {
 			case 0:
 				for(int j=0;j<10;j++) {
-					GameObject playerCardInstance = (GameObject)Instantiate(cardObject[0].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+					GameObject playerCardInstance = Instantiate(cardObject[0].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
 					playerCardInstance.SetActive(true);
 					if(j==0) {
 						playerCardInstance.transform.SetParent(GameObject.Find("CardPlayer0").transform);
@@ -164,7 +164,7 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				break;
 			case 1:
 				for(int j=0;j<10;j++) {
-					GameObject playerCardInstance = (GameObject)Instantiate(cardObject[1].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+					GameObject playerCardInstance = Instantiate(cardObject[1].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
 					playerCardInstance.SetActive(true);
 					if(j==0) {
 						playerCardInstance.transform.SetParent(GameObject.Find("CardPlayer1").transform);
@@ -231,7 +231,7 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				break;
 			case 2:
 				for(int j=0;j<10;j++) {
-					GameObject playerCardInstance = (GameObject)Instantiate(cardObject[2].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+					GameObject playerCardInstance = Instantiate(cardObject[2].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
 					playerCardInstance.SetActive(true);
 					if(j==0) {
 						playerCardInstance.transform.SetParent(GameObject.Find("CardPlayer2").transform);
@@ -298,7 +298,7 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				break;
 			case 3:
 				for(int j=0;j<10;j++) {
-					GameObject playerCardInstance = (GameObject)Instantiate(cardObject[3].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+					GameObject playerCardInstance = Instantiate(cardObject[3].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
 					playerCardInstance.SetActive(true);
 					if(j==0) {
 						playerCardInstance.transform.SetParent(GameObject.Find("CardPlayer3").transform);
@@ -443,7 +443,7 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				GetComponent<AudioSource>().PlayOneShot(adCardMove);
 				playerScore[player]+=1;
 				playerScoreText[player].text = "" + playerScore[player];
-				GameObject playerCardInstance = (GameObject)Instantiate(cardObject[0].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+				GameObject playerCardInstance = Instantiate(cardObject[0].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
 				playerCardInstance.SetActive(true);
 				GameObject target = (GameObject)playerCard0[playerCard0.Count-1];
 				playerCardInstance.transform.SetParent(GameObject.Find("CardPlayer0").transform);
@@ -547,7 +547,7 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				GetComponent<AudioSource>().PlayOneShot(adCardMove);
 				playerScore[player]+=1;
 				playerScoreText[player].text = "" + playerScore[player];
-				GameObject playerCardInstance = (GameObject)Instantiate(cardObject[1].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+				GameObject playerCardInstance = Instantiate(cardObject[1].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
 				playerCardInstance.SetActive(true);
 				GameObject target = (GameObject)playerCard1[playerCard1.Count-1];
 				playerCardInstance.transform.SetParent(GameObject.Find("CardPlayer1").transform);
@@ -651,7 +651,7 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				GetComponent<AudioSource>().PlayOneShot(adCardMove);
 				playerScore[player]+=1;
 				playerScoreText[player].text = "" + playerScore[player];
-				GameObject playerCardInstance = (GameObject)Instantiate(cardObject[2].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+				GameObject playerCardInstance = Instantiate(cardObject[2].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
 				playerCardInstance.SetActive(true);
 				GameObject target = (GameObject)playerCard2[playerCard2.Count-1];
 				playerCardInstance.transform.SetParent(GameObject.Find("CardPlayer2").transform);
@@ -757,7 +757,7 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				GetComponent<AudioSource>().PlayOneShot(adCardMove);
 				playerScore[player]+=1;
 				playerScoreText[player].text = "" + playerScore[player];
-				GameObject playerCardInstance = (GameObject)Instantiate(cardObject[3].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
+				GameObject playerCardInstance = Instantiate(cardObject[3].gameObject, new Vector3(0, 0, 0), Quaternion.identity);
 				playerCardInstance.SetActive(true);
 				GameObject target = (GameObject)playerCard3[playerCard3.Count-1];
 				playerCardInstance.transform.SetParent(GameObject.Find("CardPlayer3").transform);

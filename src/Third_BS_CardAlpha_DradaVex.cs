@@ -17,7 +17,7 @@ public class Third_BS_CardAlpha_DradaVex : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (pos != transform.localPosition.x)
-			Invoke ("ac", (float)0.3);
+			Invoke ("ac", 0.3f);
 	}
 
 	void ac()

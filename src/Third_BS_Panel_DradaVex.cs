@@ -18,14 +18,14 @@ public class Third_BS_Panel_DradaVex : MonoBehaviour {
 		Sequence mySequence = DOTween.Sequence ();
 		// Two yoyo loops of 0.1 seconds take the panel 5 units sideways and 10 up, then back, so
 		// it ends where it began.
-		mySequence.Append (transform.DOLocalMove (new Vector3 (transform.localPosition.x - 5, transform.localPosition.y + 10, 0), (float)0.1).SetEase(Ease.InExpo).SetLoops (2, LoopType.Yoyo));
-		mySequence.Join (transform.DOScale (new Vector3 (1.1f, 1.1f, 1.1f), (float)0.1).SetLoops (2, LoopType.Yoyo));
+		mySequence.Append (transform.DOLocalMove (new Vector3 (transform.localPosition.x - 5, transform.localPosition.y + 10, 0), 0.1f).SetEase(Ease.InExpo).SetLoops (2, LoopType.Yoyo));
+		mySequence.Join (transform.DOScale (new Vector3 (1.1f, 1.1f, 1.1f), 0.1f).SetLoops (2, LoopType.Yoyo));
 	}
 
 	public void Right()
 	{
 		Sequence mySequence = DOTween.Sequence ();
-		mySequence.Append (transform.DOLocalMove (new Vector3 (transform.localPosition.x + 5, transform.localPosition.y + 10, 0), (float)0.1).SetEase(Ease.InExpo).SetLoops (2, LoopType.Yoyo));
-		mySequence.Join (transform.DOScale (new Vector3 (1.1f, 1.1f, 1.1f), (float)0.1).SetLoops (2, LoopType.Yoyo));
+		mySequence.Append (transform.DOLocalMove (new Vector3 (transform.localPosition.x + 5, transform.localPosition.y + 10, 0), 0.1f).SetEase(Ease.InExpo).SetLoops (2, LoopType.Yoyo));
+		mySequence.Join (transform.DOScale (new Vector3 (1.1f, 1.1f, 1.1f), 0.1f).SetLoops (2, LoopType.Yoyo));
 	}
 }

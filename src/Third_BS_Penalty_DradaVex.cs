@@ -18,7 +18,7 @@ public class Third_BS_Penalty_DradaVex : MonoBehaviour {
 
 	void OnDisable()
 	{
-		gameObject.transform.localPosition = new Vector3 (0, (float)680, 0);
+		gameObject.transform.localPosition = new Vector3 (0, 680, 0);
 		gameObject.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, 0));
 	}
 }

@@ -14,11 +14,11 @@ public class Third_BS_TenSecond_DradaVex : MonoBehaviour {
 
 	void fadeOut()
 	{
-		transform.GetComponent<UnityEngine.UI.Image> ().DOFade(0, (float)0.8).SetEase(Ease.Linear).OnComplete(fadeIn);
+		transform.GetComponent<UnityEngine.UI.Image> ().DOFade(0, 0.8f).SetEase(Ease.Linear).OnComplete(fadeIn);
 	}
 
 	void fadeIn()
 	{
-		transform.GetComponent<UnityEngine.UI.Image> ().DOFade(1, (float)0.2).SetEase(Ease.OutExpo).OnComplete(fadeOut);
+		transform.GetComponent<UnityEngine.UI.Image> ().DOFade(1, 0.2f).SetEase(Ease.OutExpo).OnComplete(fadeOut);
 	}	
 }

@@ -32,7 +32,7 @@ public class Third_BS_Time_DradaVex : MonoBehaviour {
 		{
 			// Repeated subtraction of 0.1 is not exact, so the checks below compare only the
 			// truncated whole second.
-			_time -= (float)0.1;
+			_time -= 0.1f;
 			textTime.text = _time.ToString("0.0");
 
 
@@ -56,7 +56,7 @@ public class Third_BS_Time_DradaVex : MonoBehaviour {
 				GameObject.Find("BS").GetComponent<Third_BSManager_DradaVex>().enabled = false;
 				yield return new WaitForSeconds (3);
 				setEnd.SetActive (true);
-				setEnd.transform.DOLocalMoveY (0, (float)0.3).SetEase (Ease.OutBounce);
+				setEnd.transform.DOLocalMoveY (0, 0.3f).SetEase (Ease.OutBounce);
 				yield break;
 			}
 			yield return new WaitForSeconds (0.1f);
