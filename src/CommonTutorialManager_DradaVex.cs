@@ -37,14 +37,14 @@ public class CommonTutorialManager_DradaVex : MonoBehaviour
         CharacterObj.transform.DOLocalMoveX(-544, 1.0f).SetEase(Ease.OutExpo);
         TextArea.DOLocalMoveY(-445, 1.0f).SetEase(Ease.OutExpo);
         yield return new WaitForSeconds(1.5f);
-		ac();
+		FingerFirstSwipe();
         tutoString.SetActive(true);
     }
 
-    void ac() 
+    void FingerFirstSwipe() 
     {
 		if (index == 0 || index ==2 )
-			FingerObj.DOLocalMoveX(193, 1.0f).OnComplete(ad).SetDelay(0.5f);
+			FingerObj.DOLocalMoveX(193, 1.0f).OnComplete(FingerSecondSwipe).SetDelay(0.5f);
 
 		else
 		{
@@ -53,15 +53,15 @@ public class CommonTutorialManager_DradaVex : MonoBehaviour
 
 			Sequence sequence = DOTween.Sequence();
 			sequence.Append(FingerObj.DOLocalMoveX(173, 1.0f).SetDelay(0.7f).SetLoops(2, LoopType.Yoyo));
-			sequence.Append(FingerObj.GetComponent<Image>().DOFade(0, 0.5f).SetDelay(0.2f).OnComplete(ad));
+			sequence.Append(FingerObj.GetComponent<Image>().DOFade(0, 0.5f).SetDelay(0.2f).OnComplete(FingerSecondSwipe));
 		}
 
 		
     }
-	void ad() 
+	void FingerSecondSwipe() 
 	{
 		if(index == 0 || index == 2)
-			FingerObj.DOLocalMoveX(25, 1.0f).OnComplete(ac).SetDelay(0.5f);
+			FingerObj.DOLocalMoveX(25, 1.0f).OnComplete(FingerFirstSwipe).SetDelay(0.5f);
         else
 		{
 			FingerObj.transform.localPosition = new Vector3(82, -286, 0);
@@ -69,7 +69,7 @@ public class CommonTutorialManager_DradaVex : MonoBehaviour
 
 			Sequence sequence = DOTween.Sequence();
 			sequence.Append(FingerObj.DOLocalMoveY(-95, 1.0f).SetDelay(0.7f).SetLoops(2, LoopType.Yoyo));
-			sequence.Append(FingerObj.GetComponent<Image>().DOFade(0, 0.5f).SetDelay(0.2f).OnComplete(ac));
+			sequence.Append(FingerObj.GetComponent<Image>().DOFade(0, 0.5f).SetDelay(0.2f).OnComplete(FingerFirstSwipe));
 		}
 	}
 

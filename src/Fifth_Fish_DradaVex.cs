@@ -5,8 +5,6 @@ public class Fifth_Fish_DradaVex : MonoBehaviour {
     public GameObject[] startEffect;
     public GameObject[] endEffect;
     public AudioClip adIn;
-    static Dictionary<string, int> cx;
-    static Dictionary<string, int> cy;
     // Use this for initialization
     void Start () {
         GetComponent<AudioSource>().PlayOneShot(adIn);

@@ -46,9 +46,9 @@ public class GameSelect_PSManager_DradaVex : MonoBehaviour {
 			downpos = new Vector2(Input.mousePosition.x*scaler.referenceResolution.x/Screen.width, Input.mousePosition.y*scaler.referenceResolution.y/Screen.height);
 		}else if (Input.GetMouseButtonUp(0)) { 
 			upPos = new Vector2(Input.mousePosition.x*scaler.referenceResolution.x/Screen.width, Input.mousePosition.y*scaler.referenceResolution.y/Screen.height);
-			float a = downpos.x - upPos.x;
-			float b = downpos.y - upPos.y;
-			float angle = Mathf.Atan2(a, b);
+			float boostX = downpos.x - upPos.x;
+			float boostY = downpos.y - upPos.y;
+			float angle = Mathf.Atan2(boostX, boostY);
 			float degree = angle * 180 / Mathf.PI;
 			if (degree < 0) {
 				degree = 360 + degree;

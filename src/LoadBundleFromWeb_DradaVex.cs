@@ -35,7 +35,7 @@ public class LoadBundleFromWeb_DradaVex : MonoBehaviour
             }
             else
             {
-                GameObject aa = (GameObject)Instantiate(asset.assetBundle.mainAsset);
+                GameObject bundleObject = (GameObject)Instantiate(asset.assetBundle.mainAsset);
                 asset.assetBundle.Unload(false);
             }
         }

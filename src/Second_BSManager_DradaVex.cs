@@ -73,7 +73,7 @@ public class Second_BSManager_DradaVex : MonoBehaviour
         }
     }
 
-    void AC()
+    void StartShakePanel()
     {
         StartCoroutine("ShakePanel");
     }
@@ -145,7 +145,7 @@ public class Second_BSManager_DradaVex : MonoBehaviour
             mySequence.Append(questionPanel[1].DOLocalMoveX(questionPanel[1].transform.localPosition.x + 110.0f, 0.35f, false).SetEase(Ease.OutExpo));
             mySequence1.Append(questionPanel[0].DOLocalMoveX(questionPanel[0].transform.localPosition.x + 110.0f, 0.35f, false).SetEase(Ease.OutExpo));
             mySequence.Append(questionPanel[1].DOLocalMoveX(0, 0.6f, false).SetEase(Ease.InQuad));
-            mySequence1.Append(questionPanel[0].DOLocalMoveX(-2142, 0.6f, false).SetEase(Ease.InQuad)).OnComplete(AC);
+            mySequence1.Append(questionPanel[0].DOLocalMoveX(-2142, 0.6f, false).SetEase(Ease.InQuad)).OnComplete(StartShakePanel);
 
             if (gameEndCount < 5) { questionText[1].text = WebDatabase_DradaVex.GetInstance().GetData("easy", 1); }
             else { questionText[1].text = WebDatabase_DradaVex.GetInstance().GetData("middle", 1); }
@@ -157,7 +157,7 @@ public class Second_BSManager_DradaVex : MonoBehaviour
             mySequence.Append(questionPanel[1].DOLocalMoveX(questionPanel[1].transform.localPosition.x + 70.0f, 0.35f, false).SetEase(Ease.OutExpo));
             mySequence1.Append(questionPanel[0].DOLocalMoveX(questionPanel[0].transform.localPosition.x + 70.0f, 0.35f, false).SetEase(Ease.OutExpo));
             mySequence.Append(questionPanel[1].DOLocalMoveX(-2142, 0.6f, false).SetEase(Ease.InQuad));
-            mySequence1.Append(questionPanel[0].DOLocalMoveX(0, 0.6f, false).SetEase(Ease.InQuad)).OnComplete(AC);
+            mySequence1.Append(questionPanel[0].DOLocalMoveX(0, 0.6f, false).SetEase(Ease.InQuad)).OnComplete(StartShakePanel);
 
             if (gameEndCount < 5) { questionText[0].text = WebDatabase_DradaVex.GetInstance().GetData("easy", 1); }
             else { questionText[0].text = WebDatabase_DradaVex.GetInstance().GetData("middle", 1); }

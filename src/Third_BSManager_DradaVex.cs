@@ -68,15 +68,15 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 	public Third_BS_Panel_DradaVex[] PanelObj;
 	IEnumerator  Question() {
 		for(int i=0;i<5;i++) {
-			float fa = 0f;
+			float delay = 0f;
 			if(i==2) {
-				fa = 0.1f;
+				delay = 0.1f;
 			} else if(i==1||i==3) {
-				fa = 0.3f;
+				delay = 0.3f;
 			} else {
-				fa = 0.5f;
+				delay = 0.5f;
 			}
-			Uppear[i].DOLocalMoveY(-11, 1f).SetEase(Ease.OutExpo).SetDelay(fa);	
+			Uppear[i].DOLocalMoveY(-11, 1f).SetEase(Ease.OutExpo).SetDelay(delay);	
 		}
 		for(int i=0;i<4;i++) {
 			SpearObj[i].DOLocalMoveY(488, 1f).SetEase(Ease.OutExpo);
@@ -365,10 +365,10 @@ public class Third_BSManager_DradaVex : MonoBehaviour {
 				break;
 			}
 		}
-		Invoke("AC",2f);
+		Invoke("StartTimer",2f);
 	}
 
-	void AC() {
+	void StartTimer() {
 		bMake = true;
 		timerUI.SetActive(true);
 	}	

@@ -17,10 +17,10 @@ public class Third_BS_CardAlpha_DradaVex : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if (pos != transform.localPosition.x)
-			Invoke ("ac", 0.3f);
+			Invoke ("DestroyCard", 0.3f);
 	}
 
-	void ac()
+	void DestroyCard()
 	{
 		Destroy (gameObject);
 	}

@@ -46,11 +46,6 @@ public class WebDatabase_DradaVex : MonoBehaviour
     /// </summary>
     public static WebDatabase_DradaVex Instance;
 
-    private static Dictionary<string, int> em;
-    private static Dictionary<string, int> en;
-    private static Dictionary<string, int> eo;
-    private static Dictionary<string, int> ep;
-
     /// <summary>
     /// Creating the lists here means they are empty rather than null until the download in Start
     /// fills them.
