@@ -875,8 +875,7 @@ public class Fourth_BSManager_DradaVex : MonoBehaviour
             for (int i = 0; i < 4; i++)
             {
                 string pattern = ",";
-                string[] result = null;
-                result = swipeText[i].gameObject.name.Split(pattern.ToCharArray(), StringSplitOptions.None);
+                string[] result = swipeText[i].gameObject.name.Split(pattern.ToCharArray(), StringSplitOptions.None);
 
                 if (result[0] == "T")
                 {

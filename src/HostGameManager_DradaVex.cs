@@ -110,13 +110,13 @@ public class HostGameManager_DradaVex : MonoBehaviour
 			Transform nameObj = temp.transform.FindChild("NameObj");
 			player[i] = temp.GetComponent<Animator>();
 			effectObj[i] = temp.transform.FindChild("Effect" + i).gameObject;
-			LobbyEffect_DradaVex effecte = effectObj[i].GetComponent<LobbyEffect_DradaVex>();
+			LobbyEffect_DradaVex lobbyEffect = effectObj[i].GetComponent<LobbyEffect_DradaVex>();
 
 			//이펙트 그림자 할당
 			Transform shadow = GameObject.Find("Shadow").transform;
 			for(int j = 0; j < 4; j++)
 			{
-				effecte.effectShadow[j] = shadow.FindChild("shadowPlayer" + j).gameObject;
+				lobbyEffect.effectShadow[j] = shadow.FindChild("shadowPlayer" + j).gameObject;
 			}
 
 			RenderUserNameLabel(i);
@@ -156,8 +156,7 @@ public class HostGameManager_DradaVex : MonoBehaviour
        	        foreach(Transform child in tempTransforms) {
            	        if(child.gameObject.name == "GameObject") {
 
-						byte[] sendByte = null;
-						sendByte = System.Text.Encoding.UTF8.GetBytes(strName);
+						byte[] sendByte = System.Text.Encoding.UTF8.GetBytes(strName);
 
 						if(strName.Length * 3 != sendByte.Length){
 							if(strName.Length < 8){
@@ -192,8 +191,7 @@ public class HostGameManager_DradaVex : MonoBehaviour
        	        foreach(Transform child in tempTransforms1) {
            	        if(child.gameObject.name == "GameObject") {
 
-						byte[] sendByte = null;
-						sendByte = System.Text.Encoding.UTF8.GetBytes(strName);
+						byte[] sendByte = System.Text.Encoding.UTF8.GetBytes(strName);
 
 						if(strName.Length * 3 != sendByte.Length){
 							if(strName.Length < 8){
@@ -228,8 +226,7 @@ public class HostGameManager_DradaVex : MonoBehaviour
        	        foreach(Transform child in tempTransforms2) {
            	        if(child.gameObject.name == "GameObject") {
 
-						byte[] sendByte = null;
-						sendByte = System.Text.Encoding.UTF8.GetBytes(strName);
+						byte[] sendByte = System.Text.Encoding.UTF8.GetBytes(strName);
 
 						if(strName.Length * 3 != sendByte.Length){
 							if(strName.Length < 8){
@@ -263,8 +260,7 @@ public class HostGameManager_DradaVex : MonoBehaviour
 
        	        foreach(Transform child in tempTransforms3) {
            	        if(child.gameObject.name == "GameObject") {
-						byte[] sendByte = null;
-						sendByte = System.Text.Encoding.UTF8.GetBytes(strName);
+						byte[] sendByte = System.Text.Encoding.UTF8.GetBytes(strName);
 
 						if(strName.Length * 3 != sendByte.Length){
 							if(strName.Length < 8){

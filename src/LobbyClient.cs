@@ -254,9 +254,8 @@ public class LobbyClient : MonoBehaviour
 
         }
         string sep = ",";
-        string[] receivecheck = null;
         msg = msg.Trim();
-        receivecheck = msg.Split(sep.ToCharArray());
+        string[] receivecheck = msg.Split(sep.ToCharArray());
 
         {
             switch (receivecheck[0])

@@ -535,10 +535,9 @@ public class LobbyHost_DradaVex : MonoBehaviour {
 
         string delimStr = ",";
         char[] delimiter = delimStr.ToCharArray();
-        string[] msgToken = null;
 
         msg.Trim();
-        msgToken = msg.Split(delimiter);
+        string[] msgToken = msg.Split(delimiter);
 
         Debug.Log("OnReceived : " + msg ) ;
         Debug.Log("ApplicationLoadLevel : " + Application.loadedLevel );
