@@ -101,7 +101,7 @@ public class PopupManager_DradaVex : MonoBehaviour {
 	{
 		popupPanel.SetActive (false);
 		popupEventSystem.SetActive (false);
-		popup [2].SetActive (false);
+		popup [(int)POPUP_TYPE_DRADAVEX.POPUP_FistUser].SetActive (false);
 	}
 
 	IEnumerator AutoExitCoru()
