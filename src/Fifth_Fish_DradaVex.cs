@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections.Generic;
 
 public class Fifth_Fish_DradaVex : MonoBehaviour {
     public GameObject[] startEffect;
